@@ -1,0 +1,8 @@
+using Static;
+using UnityEngine;
+
+public class Rules : MonoBehaviour
+{
+    [SerializeField]
+    public GameType rulesTabType;
+}
