@@ -1,0 +1,164 @@
+// Stand-in only, not a Unity name: plays the Unity player's part. The example and the tests
+// drive frames through it (one frame with a given delta time, or frames for some seconds of real
+// time), press keys for the next frame, set the data folder and read the quit flag.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public static class StandInPlayer
+    {
+        private class PendingInvoke
+        {
+            public MonoBehaviour Target;
+            public string Method;
+            public float Due;
+            public float Repeat;
+        }
+
+        internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        private static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
+        private static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
+
+        internal static int frameCount;
+
+        /// <summary>
+        /// The folder behind Application.persistentDataPath.
+        /// </summary>
+        public static string DataPath { get; set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-standin");
+
+        /// <summary>
+        /// Set by Application.Quit.
+        /// </summary>
+        public static bool QuitRequested { get; set; }
+
+        /// <summary>
+        /// The key is down during the next frame only.
+        /// </summary>
+        public static void PressKey(KeyCode key) => pressed.Add(key);
+
+        /// <summary>
+        /// Runs frames with the real time between them until the given real seconds have passed.
+        /// </summary>
+        public static void RunSeconds(float seconds)
+        {
+            var clock = Stopwatch.StartNew();
+            double last = 0;
+            do
+            {
+                Thread.Sleep(10);
+                double now = clock.Elapsed.TotalSeconds;
+                RunFrame((float)(now - last));
+                last = now;
+            }
+            while (last < seconds && !QuitRequested);
+        }
+
+        /// <summary>
+        /// Start, Update, coroutines, invokes, end-of-frame coroutines, then a requested scene load.
+        /// </summary>
+        public static void RunFrame(float deltaTime)
+        {
+            frameCount++;
+            Time.deltaTime = deltaTime;
+            Time.time += deltaTime;
+            Input.down.Clear();
+            Input.down.UnionWith(pressed);
+            pressed.Clear();
+
+            foreach (var mb in ActiveBehaviours().Where(b => !b.started).ToList())
+            {
+                if (!mb.started && mb.isActiveAndEnabled && !mb.destroyed)
+                {
+                    mb.started = true;
+                    mb.CallLifecycle("Start");
+                }
+            }
+            foreach (var mb in ActiveBehaviours().ToList())
+            {
+                if (mb.started && mb.isActiveAndEnabled && !mb.destroyed)
+                {
+                    mb.CallLifecycle("Update");
+                }
+            }
+            ResumeCoroutines(false);
+            RunInvokes();
+            ResumeCoroutines(true);
+            Input.down.Clear();
+            SceneManager.FinishLoad();
+        }
+
+        private static IEnumerable<MonoBehaviour> ActiveBehaviours() =>
+            GameObject.FindAll(typeof(MonoBehaviour), false).Cast<MonoBehaviour>();
+
+        private static void ResumeCoroutines(bool endOfFrame)
+        {
+            foreach (var co in coroutines.ToList())
+            {
+                if (co.Ready(endOfFrame))
+                {
+                    co.Step();
+                }
+            }
+        }
+
+        internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
+        {
+            invokes.Add(new PendingInvoke { Target = target, Method = method, Due = Time.time + time, Repeat = repeat });
+        }
+
+        internal static void CancelInvokes(MonoBehaviour target, string method)
+        {
+            invokes.RemoveAll(i => i.Target == target && (method == null || i.Method == method));
+        }
+
+        internal static bool IsInvoking(MonoBehaviour target, string method) =>
+            invokes.Any(i => i.Target == target && i.Method == method);
+
+        private static void RunInvokes()
+        {
+            foreach (var inv in invokes.ToList())
+            {
+                if (inv.Target.destroyed || Object.ReferenceEquals(inv.Target.gameObject, null) || inv.Target.gameObject.destroyed)
+                {
+                    invokes.Remove(inv);
+                    continue;
+                }
+                if (Time.time < inv.Due || !invokes.Contains(inv) || !inv.Target.isActiveAndEnabled)
+                {
+                    continue;
+                }
+                if (inv.Repeat > 0)
+                {
+                    inv.Due += inv.Repeat;
+                }
+                else
+                {
+                    invokes.Remove(inv);
+                }
+                inv.Target.CallMethod(inv.Method, null);
+            }
+        }
+
+        /// <summary>
+        /// Destroys every object and clears the pending work, as a fresh player would start.
+        /// </summary>
+        public static void Reset()
+        {
+            foreach (var go in GameObject.all.ToList())
+            {
+                go.DestroyNow();
+            }
+            coroutines.Clear();
+            invokes.Clear();
+            pressed.Clear();
+            QuitRequested = false;
+            SceneManager.Reset();
+        }
+    }
+}
