@@ -3,6 +3,7 @@ using System.Collections;
 using Assets.scripts.Games;
 using Static;
 using Models;
+using QRCode;
 using Assets.scripts.Utility;
 using Newtonsoft.Json;
 using System.Text;

@@ -6,7 +6,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using static Assets.scripts.Utility.Enums;
 using static Static.Static_RuntimeVariable;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Assets.scripts.CommanFunction;
 using Assets.scripts.Utility;
 using Static;
 using System;

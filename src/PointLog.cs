@@ -1,5 +1,4 @@
 using Com.TheFallenGames.OSA.CustomAdapters.GridView;
-using frame8.Logic.Misc.Visual.UI;
 using Models;
 using Newtonsoft.Json;
 using Static;
@@ -36,7 +35,7 @@ public class PointLog : MonoBehaviour
     public IEnumerator LoadLogData(System.DateTime logDate)
     {
         // The common request body is sent with a GET request through a raw upload handler.
-        byte[] requestData = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(Common_Request));
+        byte[] requestData = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(Static_RuntimeVariable.Common_Request));
         
         // The service URL takes the date as yyyy-MM-dd, the only difference between requests for
         // different days.

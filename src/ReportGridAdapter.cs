@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Com.TheFallenGames.OSA.Core;
 using Com.TheFallenGames.OSA.CustomAdapters.GridView;
-using Models.RetailerSaleReport_Response;
+using static Models.RetailerSaleReport_Response;
 
 
 /// <summary>

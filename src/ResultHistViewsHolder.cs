@@ -1,4 +1,3 @@
-using Assets.Scripts.Static;
 using Com.TheFallenGames.OSA.CustomAdapters.GridView;
 using static Models.GetRecentResult_Response;
 using frame8.Logic.Misc.Other.Extensions;
@@ -6,8 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using TMPro;
-using Assets.Scripts.Audio;
-using Assets.Scripts.UI.Dates;
 
 
 /// <summary>

@@ -2,7 +2,6 @@ using Assets.scripts.Utility;
 using Models;
 using System;
 using System.Collections;
-using Assets.Scripts.Static;
 using Static;
 using UI.Dates;
 using Newtonsoft.Json;
@@ -63,7 +62,7 @@ public class ResultHistory : MonoBehaviour
 
         #region 1. PROCESSING AREA - PREPARE REQUEST DATA
         var encoding = new System.Text.UTF8Encoding();
-        byte[] bodyRaw = encoding.GetBytes(JsonConvert.SerializeObject(Common_Request));
+        byte[] bodyRaw = encoding.GetBytes(JsonConvert.SerializeObject(Static_RuntimeVariable.Common_Request));
         #endregion
 
         #region 2. MAIN PROCESS - SENT REQUEST DATA TO SERVER AND GET RESPONSE

@@ -1,13 +1,10 @@
-using Assets.Scripts.Static;
 using Com.TheFallenGames.OSA.CustomAdapters.GridView;
-using Models.RetailerSaleReport_Response;
+using static Models.RetailerSaleReport_Response;
 using frame8.Logic.Misc.Other.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using TMPro;
-using Assets.Scripts.Audio;
-using Assets.Scripts.UI.Dates;
 
 
 

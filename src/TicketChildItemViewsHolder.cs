@@ -1,5 +1,5 @@
 using Com.TheFallenGames.OSA.CustomAdapters.GridView;
-using Models.RetailerTicketDetails_Response;
+using static Models.RetailerTicketDetails_Response;
 using frame8.Logic.Misc.Other.Extensions;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Com.TheFallenGames.OSA.CustomAdapters.GridView;
-using Models.RetailerTicketDetails_Response;
+using static Models.RetailerTicketDetails_Response;
 
 
 /// <summary>

@@ -65,6 +65,52 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Copies a GameObject with its children and components; fields holding values (numbers,
+        /// text, colours, vectors) are copied, references are left to the new components.
+        /// </summary>
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return (T)(Object)Clone((GameObject)(Object)original, parent);
+        }
+
+        private static GameObject Clone(GameObject source, Transform parent)
+        {
+            var copy = new GameObject(source.name);
+            copy.SetActive(false);
+            copy.transform.SetParent(parent);
+            CopyValues(source.transform, copy.transform);
+            foreach (var c in source.GetComponents<Component>())
+            {
+                if (c is Transform)
+                {
+                    continue;
+                }
+                var target = copy.GetComponent(c.GetType()) ?? copy.AddComponent(c.GetType());
+                CopyValues(c, target);
+            }
+            foreach (var child in source.transform.children.ToList())
+            {
+                Clone(child.gameObject, copy.transform);
+            }
+            copy.SetActive(source.activeSelf);
+            return copy;
+        }
+
+        private static void CopyValues(object source, object target)
+        {
+            for (var type = source.GetType(); type != typeof(Component) && type != typeof(MonoBehaviour); type = type.BaseType)
+            {
+                foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!f.IsInitOnly && (f.FieldType.IsValueType || f.FieldType == typeof(string)))
+                    {
+                        f.SetValue(target, f.GetValue(source));
+                    }
+                }
+            }
+        }
+
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();

@@ -1422,6 +1422,15 @@ namespace Assets.scripts.Games
         }
         #endregion
 
+        public void Event_BackToSelectionScene()
+        {
+            if (Static_RuntimeVariable.LockUserInput)
+            {
+                return;
+            }
+            SceneManager.LoadScene(Static_FixedVariable.SceneName_GameSelection);
+        }
+
         public void ToolsBtnClick_Ticket()
         {
             if (Static_RuntimeVariable.LockUserInput)

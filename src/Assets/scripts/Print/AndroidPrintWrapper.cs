@@ -1,4 +1,3 @@
-using Assets.scripts.Json;
 using Static;
 using System;
 using System.Collections.Generic;

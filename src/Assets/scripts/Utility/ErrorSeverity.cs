@@ -1,0 +1,10 @@
+namespace Assets.scripts.Utility
+{
+    public enum ErrorSeverity
+    {
+        Success,
+        Info,
+        Warning,
+        Danger
+    }
+}
