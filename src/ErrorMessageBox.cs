@@ -22,7 +22,7 @@ public class ErrorMessageBox : MonoBehaviour {
     }
 
     public void CloseError() {
-    
+        this.gameObject.SetActive(false);
     }
     public void ShowError(string errorCaption , string errorDetails  , ErrorSeverity severity , string btnText, ErrorCategory errorCategory, bool showCloseButton = false )
     {

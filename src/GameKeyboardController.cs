@@ -48,14 +48,12 @@ public class GameKeyboardController : MonoBehaviour
         // a bet or double key then acts on the new value.
         if (Input.anyKeyDown)
         {
+            KeyboardMovement();
             ItemKeyInput();
             ShortcutKeyControl();
         }
     }
 
-    /// <summary>
-    /// Nothing calls this method, so arrow keys do nothing while it stays that way.
-    /// </summary>
     void KeyboardMovement()
     {
         if (Static_RuntimeVariable.LockUserInput) return;

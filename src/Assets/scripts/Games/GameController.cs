@@ -783,6 +783,11 @@ namespace Assets.scripts.Games
                                 Balance = Convert.ToDouble(spinResult.Balance),
                                 WinPoint = spinResult.WinPoint
                             };
+                            if (ABOnlySpinWindow != null && Static_RuntimeVariable.SelectedGameType == GameType.LCard)
+                            {
+                                ABOnlySpinWindow.StartPreSpin();
+                            }
+                            DealResult();
                         }
                         else
                         {
@@ -1263,6 +1268,7 @@ namespace Assets.scripts.Games
                     {
                         Static_RuntimeVariable.Result_Data_clear();
                     }
+                    DealResult();
                 }
                 else if (www.result == UnityWebRequest.Result.ConnectionError)
                 {
@@ -1272,6 +1278,25 @@ namespace Assets.scripts.Games
                 {
                     _ErrorDialog.ShowError(Static_FixedVariable.Message_TicketPostError, Static_Function.TruncateLongString(www.error, 100), Utility.ErrorSeverity.Warning, "Reload", Utility.ErrorCategory.Server);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Hands the result to the card dealing windows, which started their pre-spin at the draw,
+        /// and starts their deal.
+        /// </summary>
+        private void DealResult()
+        {
+            if (FunABResultWindow != null && Static_RuntimeVariable.SelectedGameType == GameType.LCAB)
+            {
+                FunABResultWindow.SetResult(Static_RuntimeVariable.Result_Data.Result);
+                FunABResultWindow.StartSpin();
+            }
+
+            if (ABOnlySpinWindow != null && Static_RuntimeVariable.SelectedGameType == GameType.LCard)
+            {
+                ABOnlySpinWindow.SetResult(Static_RuntimeVariable.Result_Data.Result);
+                ABOnlySpinWindow.StartSpin();
             }
         }
 

@@ -18,11 +18,38 @@ namespace Assets.scripts.Print
         /// </summary>
         private Action<Dictionary<string, string>> _PrinterListCallback;
         private WinPrinting.WinPrint winPrint;
+        private AndroidPrintWrapper bluetoothPrinter;
+        private USBThermalPrintWrapper usbPrinter;
 
         private void Start()
         {
             winPrint = new WinPrinting.WinPrint();            
+            PreparePrinter();
         }
+
+        /// <summary>
+        /// Creates the wrapper of the current communication mode once, with this handler's
+        /// callbacks. The Bluetooth wrapper's Init reads the saved mode, which may turn out USB.
+        /// </summary>
+        private void PreparePrinter()
+        {
+            if (Static_PrinterVariable.CommunicationMode == Static_PrinterVariable.PrinterCommunicationMode.USB)
+            {
+                if (usbPrinter == null)
+                {
+                    usbPrinter = gameObject.AddComponent<USBThermalPrintWrapper>();
+                    usbPrinter.Init(OnConnectedUSB, OnGetListDeviceSuccessUSB, OnNotFoundAnyDeviceUSB, OnCanNotConnectDeviceUSB, OnPrintErrorUSB, OnDetachedUSB, USBNotPrepare);
+                }
+            }
+            else if (bluetoothPrinter == null)
+            {
+                bluetoothPrinter = gameObject.AddComponent<AndroidPrintWrapper>();
+                bluetoothPrinter.Init(onState, onError, onEvent);
+                PreparePrinter();
+            }
+        }
+
+        private bool IsUSB => Static_PrinterVariable.CommunicationMode == Static_PrinterVariable.PrinterCommunicationMode.USB;
 
         #region Common functions
 
@@ -132,7 +159,8 @@ namespace Assets.scripts.Print
         /// <returns>name and deployment address as dictionary</returns>
         public Dictionary<string, string> PrinterList()
         {
-          return null;
+            PreparePrinter();
+            return bluetoothPrinter?.PrinterList();
         }
 
         /// <summary>
@@ -142,6 +170,8 @@ namespace Assets.scripts.Print
         public void PrinterListCallback(Action<Dictionary<string, string>> PrinterListCallback)
         {
             _PrinterListCallback = PrinterListCallback;
+            PreparePrinter();
+            usbPrinter?.CallPrinterList();
         }
 
         /// <summary>
@@ -151,7 +181,17 @@ namespace Assets.scripts.Print
         /// <param name="printerName">name of the service</param>
         public void SavePrinterAddress(string printerAddress, string printerName)
         {
-             
+            PreparePrinter();
+            if (IsUSB)
+            {
+                usbPrinter.SavePrinterAddress(printerAddress, printerName);
+            }
+            else
+            {
+                // The Bluetooth wrapper drops its plugin on save; Init builds it for the new printer.
+                bluetoothPrinter.SavePrinterAddress(printerAddress, printerName);
+                bluetoothPrinter.Init(onState, onError, onEvent);
+            }
         }
 
         /// <summary>
@@ -159,7 +199,15 @@ namespace Assets.scripts.Print
         /// </summary>
         public void TestPrint()
         {
-            
+            PreparePrinter();
+            if (IsUSB)
+            {
+                usbPrinter.TestPrint(Static.Static_BrandVariable.BrandName);
+            }
+            else
+            {
+                bluetoothPrinter.TestPrint(Static.Static_BrandVariable.BrandName);
+            }
         }
 
         /// <summary>
@@ -167,7 +215,15 @@ namespace Assets.scripts.Print
         /// </summary>
         public void ConnectPrinter()
         {
-            
+            PreparePrinter();
+            if (IsUSB)
+            {
+                usbPrinter.ConnectPrinter();
+            }
+            else
+            {
+                bluetoothPrinter.ConnectPrinter();
+            }
         }
 
         #endregion    
