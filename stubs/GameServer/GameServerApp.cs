@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Models;
 using Newtonsoft.Json;
@@ -26,8 +27,9 @@ namespace GameServer
             var builder = WebApplication.CreateBuilder();
             builder.WebHost.UseUrls(url);
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
-            var app = builder.Build();
             var state = new ServerState(seed);
+            builder.Services.AddSingleton(state);
+            var app = builder.Build();
             Map(app, state);
             return app;
         }

@@ -59,9 +59,13 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null)
+            if (go != null && go.transform.parent == null)
             {
-                go.transform.root.gameObject.keepOnLoad = true;
+                go.keepOnLoad = true;
+            }
+            else
+            {
+                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
             }
         }
 

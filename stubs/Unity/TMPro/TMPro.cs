@@ -44,6 +44,7 @@ namespace TMPro
             get => valueField;
             set
             {
+                value = UnityEngine.Mathf.Clamp(value, 0, options.Count - 1);
                 if (valueField == value)
                 {
                     return;
@@ -53,6 +54,9 @@ namespace TMPro
             }
         }
 
-        public void SetValueWithoutNotify(int input) => valueField = input;
+        /// <summary>
+        /// The value is kept within the options, as the package does.
+        /// </summary>
+        public void SetValueWithoutNotify(int input) => valueField = UnityEngine.Mathf.Clamp(input, 0, options.Count - 1);
     }
 }
