@@ -288,8 +288,8 @@ namespace Example
         }
 
         /// <summary>
-        /// Sprite lists get blank placeholders, enough for the longest result list; other lists
-        /// start empty unless the scene gives their items.
+        /// Sprite lists get blank placeholders, enough for the longest result list, and image
+        /// stacks ten images; other lists start empty unless the scene gives their items.
         /// </summary>
         private static List<object> MakeMany(Type element, string name, Component owner)
         {
@@ -300,6 +300,10 @@ namespace Example
             if (element == typeof(AnimationCurve))
             {
                 return Enumerable.Range(0, 12).Select(i => (object)AnimationCurve.Linear(0, 0, 1, 1)).ToList();
+            }
+            if (element == typeof(Image))
+            {
+                return Enumerable.Range(0, 10).Select(i => (object)Child(owner.transform, name + i).AddComponent<Image>()).ToList();
             }
             return new List<object>();
         }

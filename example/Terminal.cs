@@ -9,6 +9,7 @@ using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -77,8 +78,14 @@ namespace Example
             return !StandInPlayer.QuitRequested;
         }
 
+        /// <summary>
+        /// Scripts by type or object name, the active ones first: a scene's button may also call a
+        /// window that is still hidden.
+        /// </summary>
         private static IEnumerable<MonoBehaviour> Scripts(string name) =>
-            UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(s => name == null || s.GetType().Name == name);
+            Resources.FindObjectsOfTypeAll<MonoBehaviour>()
+                .Where(s => name == null || s.GetType().Name == name || s.name == name)
+                .OrderBy(s => s.gameObject.activeInHierarchy ? 0 : 1);
 
         private void Click(string target, string arg)
         {
@@ -87,12 +94,18 @@ namespace Example
             foreach (var s in Scripts(script))
             {
                 var m = s.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
+                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1))
+                    ?? s.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType == typeof(PointerEventData));
+                if (m != null && arg == null && m.GetParameters().Length == 1)
+                {
+                    arg = "Left";
+                }
                 if (m == null)
                 {
                     continue;
                 }
-                var args = arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
+                var args = arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType, s) };
                 try
                 {
                     if (m.Invoke(s, args) is System.Collections.IEnumerator routine)
@@ -109,8 +122,13 @@ namespace Example
             output.WriteLine("no active script has " + target);
         }
 
-        private static object Convert(string value, Type type)
+        private static object Convert(string value, Type type, MonoBehaviour target)
         {
+            if (type == typeof(PointerEventData))
+            {
+                var button = (PointerEventData.InputButton)Enum.Parse(typeof(PointerEventData.InputButton), value, true);
+                return new PointerEventData(null) { button = button, pointerEnter = target.gameObject };
+            }
             if (type.IsEnum)
             {
                 return Enum.Parse(type, value);

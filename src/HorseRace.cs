@@ -167,9 +167,9 @@ public class HorseRace : MonoBehaviour
         }
         timer = 0f;
         _IsSpin = true;
-        // Cleared so the draw result must be set externally during the first phase; if it is still
-        // empty when that phase ends, the race reports an error.
-        Result = String.Empty;
+        // The draw's result as collected; if it is empty when the first phase ends, the race
+        // reports an error.
+        Result = Result_Data?.Result;
         StartCoroutine(HorseMovement());
         // Leaderboard refreshes every 0.5 s while the race runs and is cancelled when it finishes.
         InvokeRepeating("ScoreUpdate", 0.5f, 0.5f);

@@ -417,15 +417,29 @@ namespace UnityEngine
 
         internal void CallLifecycle(string method) => CallMethod(method, null);
 
+        private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+
+        private static MethodInfo Find(Type owner, string method)
+        {
+            if (!methods.TryGetValue((owner, method), out var found))
+            {
+                for (var type = owner; found == null && type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+                {
+                    found = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .FirstOrDefault(x => x.Name == method && x.GetParameters().Length <= 1);
+                }
+                methods[(owner, method)] = found;
+            }
+            return found;
+        }
+
         internal void CallMethod(string method, object arg)
         {
-            for (var type = GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+            var m = Find(GetType(), method);
             {
-                var m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length <= 1);
                 if (m == null)
                 {
-                    continue;
+                    return;
                 }
                 try
                 {
@@ -439,7 +453,6 @@ namespace UnityEngine
                 {
                     Debug.LogException(e.InnerException);
                 }
-                return;
             }
         }
 
