@@ -43,6 +43,7 @@ namespace Example
             ["sceneUpdater"] = Updater,
             ["sceneMessage"] = Message,
             ["SceneMigrationWindow"] = Migration,
+            ["sceneTicketDetailsNew"] = TicketScene,
         };
 
         public static void Install()

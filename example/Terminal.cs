@@ -167,6 +167,9 @@ namespace Example
                 case TMP_Dropdown dropdown:
                     dropdown.value = int.Parse(value);
                     break;
+                case UI.Dates.DatePicker picker:
+                    picker.SelectedDate = DateTime.ParseExact(value, "yyyy-MM-dd", CultureInfo.InvariantCulture);
+                    break;
                 default:
                     output.WriteLine("no field " + target);
                     break;

@@ -326,19 +326,11 @@ namespace GameServer
                 {
                     return Refuse(refusal);
                 }
-                decimal paid = state.Claim(ticket);
-                return Json(new TicketClaim_Response
-                {
-                    Status = true,
-                    Message = Static_FixedVariable.Message_ClaimSuccedded,
-                    Balance = r.Balance,
-                    DrawName = ServerState.GameName(ticket.Draw.GameType),
-                    GameID = ticket.Draw.GameID,
-                    DrawTime = ticket.Draw.DrawTime.ToString("s"),
-                    PlayAmt = ticket.SalePoint,
-                    ClaimAmt = paid,
-                    ClaimTime = state.Now.ToString("s")
-                });
+                var answer = TicketAnswer(ticket, Static_FixedVariable.Message_ClaimSuccedded);
+                answer.ClaimAmt = state.Claim(ticket);
+                answer.Balance = r.Balance;
+                answer.ClaimTime = state.Now.ToString("s");
+                return Json(answer);
             });
 
             Session(app, state, "/api/Ticket/ClaimAll", (c, q, r) =>
@@ -363,19 +355,22 @@ namespace GameServer
                 }
                 ticket.Cancelled = true;
                 state.Change(r, ticket.SalePoint, ticket.TicketID, ServerState.GameName(ticket.Draw.GameType), "Cancel");
-                return Json(new TicketClaim_Response
-                {
-                    Status = true,
-                    Message = Static_FixedVariable.Message_CancelSuccedded,
-                    Balance = r.Balance,
-                    DrawName = ServerState.GameName(ticket.Draw.GameType),
-                    GameID = ticket.Draw.GameID,
-                    DrawTime = ticket.Draw.DrawTime.ToString("s"),
-                    PlayAmt = ticket.SalePoint,
-                    CancelTime = state.Now.ToString("s")
-                });
+                var answer = TicketAnswer(ticket, Static_FixedVariable.Message_CancelSuccedded);
+                answer.Balance = r.Balance;
+                answer.CancelTime = state.Now.ToString("s");
+                return Json(answer);
             });
         }
+
+        private static TicketClaim_Response TicketAnswer(Ticket ticket, string message) => new TicketClaim_Response
+        {
+            Status = true,
+            Message = message,
+            DrawName = ServerState.GameName(ticket.Draw.GameType),
+            GameID = ticket.Draw.GameID,
+            DrawTime = ticket.Draw.DrawTime.ToString("s"),
+            PlayAmt = ticket.SalePoint
+        };
 
         private static void MapReports(WebApplication app, ServerState state)
         {

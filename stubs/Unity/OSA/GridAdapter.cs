@@ -69,6 +69,7 @@ namespace Com.TheFallenGames.OSA.CustomAdapters.GridView
             while (cells.Count < count)
             {
                 var cell = Instantiate(Parameters.CellPrefab, transform);
+                cell.name = Parameters.CellPrefab.name + cells.Count;
                 cell.SetActive(true);
                 var vh = new TCellVH { views = (RectTransform)cell.transform, ItemIndex = cells.Count };
                 cells.Add(vh);
