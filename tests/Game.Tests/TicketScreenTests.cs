@@ -89,7 +89,7 @@ namespace Game.Tests
                 s.Run("click ButtonClick_ClaimTicket");
                 Assert.True(s.Expect("popup: " + Static_FixedVariable.Message_ClaimSuccedded));
                 Assert.True(s.Expect("printed: ==== CLAIM"));
-                Assert.Equal(10000m - 60 + 100, Static_RuntimeVariable.Retailer_Data.Balance);
+                Assert.Equal(10000m - 60 + s.State.WinOf(win), Static_RuntimeVariable.Retailer_Data.Balance);
                 s.Run("click ButtonClick_ClaimTicket");
                 Assert.True(s.Expect("popup: Ticket already claimed"));
 
