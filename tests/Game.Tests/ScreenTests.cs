@@ -22,6 +22,7 @@ namespace Game.Tests
                 Assert.Equal(Static_FixedVariable.SceneTerms_Condition, Session.Scene);
                 s.Run("click AgreeButtonClick");
                 Assert.Equal(Static_FixedVariable.SceneName_Login, Session.Scene);
+                Assert.NotNull(Session.Find<Assets.scripts.Utility.ExceptionManager>());
             }
         }
 
