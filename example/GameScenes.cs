@@ -174,6 +174,7 @@ namespace Example
             {
                 boardTypes.AddRange(Enumerable.Range(0, 10).Select(i => Static_Keyboard.BoardType.TripleBoard_0 + i));
             }
+            bool colours = Field<RoulettePreview>(game, "LastResultPreview") != null;
             var board = new GameObject("Board");
             board.SetActive(false);
             roots.Add((board, true));
@@ -195,7 +196,7 @@ namespace Example
                         card.TabLocation = boardType >= Static_Keyboard.BoardType.TripleBoard_0 ? boardType - Static_Keyboard.BoardType.TripleBoard_0 : 0;
                         card.RestrictToSingleItem = game.ManualSpinGame;
                         var colour = Static_Function.RouletteColorByResult(card.Item, gameType == GameType.Mini_Roulette);
-                        card.customTag = Field<RoulettePreview>(game, "LastResultPreview") == null ? "" : colour == Color.red ? "r" : colour == Color.black ? "b" : "";
+                        card.customTag = !colours ? "" : colour == Color.red ? "r" : colour == Color.black ? "b" : "";
                         card.Quantity_Changed.AddListener(game.UpdateTotalText);
                         card.gameObject.AddComponent<CardsKeyboardHandler>();
                         cards.Add(card);

@@ -263,9 +263,8 @@ namespace Example
                     return shared;
                 }
                 var go = new GameObject(type.Name);
-                go.SetActive(!(type == typeof(popupScript) || type == typeof(ErrorMessageBox) || type == typeof(ClaimWindow)));
-                roots.Insert(0, (go, go.activeSelf));
                 go.SetActive(false);
+                roots.Insert(0, (go, !(type == typeof(popupScript) || type == typeof(ErrorMessageBox) || type == typeof(ClaimWindow))));
                 var made = go.AddComponent(type);
                 Fill(made);
                 return made;

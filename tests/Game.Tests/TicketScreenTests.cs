@@ -47,6 +47,12 @@ namespace Game.Tests
         private static string[] Column(Component grid, string child) =>
             Enumerable.Range(0, grid.transform.childCount).Select(i => grid.transform.GetChild(i).Find(child).GetComponent<Text>().text).ToArray();
 
+        private static void LoadAll(Session s)
+        {
+            s.Run("click ButtonClick_LoadAllTicket");
+            Assert.True(s.Until(() => Session.Find<TicketGridAdapter>().transform.childCount == 3));
+        }
+
         private static void Select(Session s, GameServer.Ticket ticket)
         {
             var grid = Session.Find<TicketGridAdapter>();
@@ -61,8 +67,7 @@ namespace Game.Tests
             var (s, win, lose, open) = Start();
             using (s)
             {
-                s.Run("click ButtonClick_LoadAllTicket");
-                Assert.True(s.Until(() => Session.Find<TicketGridAdapter>().transform.childCount == 3));
+                LoadAll(s);
                 Assert.Equal(new[] { open, lose, win }.Select(t => t.TicketID.ToString()), Column(Session.Find<TicketGridAdapter>(), "TicketID"));
 
                 s.Run("click TabController.ButtonMouseClick 1");
@@ -82,8 +87,7 @@ namespace Game.Tests
             var (s, win, lose, open) = Start();
             using (s)
             {
-                s.Run("click ButtonClick_LoadAllTicket");
-                Assert.True(s.Until(() => Session.Find<TicketGridAdapter>().transform.childCount == 3));
+                LoadAll(s);
 
                 Select(s, win);
                 s.Run("click ButtonClick_ClaimTicket");
@@ -172,8 +176,7 @@ namespace Game.Tests
             var (s, win, lose, open) = Start();
             using (s)
             {
-                s.Run("click ButtonClick_LoadAllTicket");
-                Assert.True(s.Until(() => Session.Find<TicketGridAdapter>().transform.childCount == 3));
+                LoadAll(s);
                 Select(s, win);
                 s.Run("click ButtonClick_DetailsTicket", "click ButtonClick_ShowResult", "click ButtonClick_ShowReport");
                 Assert.NotNull(Session.Find<RetailerReport>());

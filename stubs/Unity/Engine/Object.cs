@@ -436,23 +436,21 @@ namespace UnityEngine
         internal void CallMethod(string method, object arg)
         {
             var m = Find(GetType(), method);
+            if (m == null)
             {
-                if (m == null)
+                return;
+            }
+            try
+            {
+                var ret = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { arg });
+                if (ret is IEnumerator routine)
                 {
-                    return;
+                    StartCoroutine(routine);
                 }
-                try
-                {
-                    var ret = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { arg });
-                    if (ret is IEnumerator routine)
-                    {
-                        StartCoroutine(routine);
-                    }
-                }
-                catch (TargetInvocationException e)
-                {
-                    Debug.LogException(e.InnerException);
-                }
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
             }
         }
 
