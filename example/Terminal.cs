@@ -59,7 +59,7 @@ namespace Example
                     UnityEngine.Object.FindObjectOfType<QRCode.QRCodeDecodeController>()?.Scan(rest);
                     break;
                 case "wait":
-                    StandInPlayer.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture));
+                    Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
                     break;
                 case "show":
                     Show();
@@ -72,10 +72,24 @@ namespace Example
                     break;
             }
             // A scene the command opens runs its Start in the frame after it loads.
-            StandInPlayer.RunFrame(0.02f);
-            StandInPlayer.RunFrame(0.02f);
+            StandInPlayer.RunFrame();
+            StandInPlayer.RunFrame();
             Report();
             return !StandInPlayer.QuitRequested;
+        }
+
+        /// <summary>
+        /// Runs frames in real time for the given seconds, reporting what shows as it comes.
+        /// </summary>
+        public void Wait(float seconds)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            do
+            {
+                StandInPlayer.RunSeconds(0.02f);
+                Report();
+            }
+            while (clock.Elapsed.TotalSeconds < seconds && !StandInPlayer.QuitRequested);
         }
 
         /// <summary>

@@ -49,13 +49,24 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Bets on every cell of chance 1, then follows the round to its win and the next draw.
+        /// Bets on every cell of chance 1, at once or by a tap on each, then follows the round to
+        /// its win and the next draw.
         /// </summary>
-        private static void PlayWinningRound(Session s, int cells, float roundSeconds, Action<GameServer.Ticket> shown)
+        private static void PlayWinningRound(Session s, int cells, float roundSeconds, Action<GameServer.Ticket> shown, bool tapEach = false)
         {
-            OpenDraw(s);
+            OpenDraw(s, tapEach ? 12 : 8);
             int gameID = Static_RuntimeVariable.Draw_Data.GameID;
-            s.Run("click ButtonClick_Random " + cells + "_1");
+            if (tapEach)
+            {
+                foreach (var cell in Game._CardList.Where(c => c.name.EndsWith("/1")).ToList())
+                {
+                    Tap(s, cell.name);
+                }
+            }
+            else
+            {
+                s.Run("click ButtonClick_Random " + cells + "_1");
+            }
             Assert.Equal((cells * 10).ToString(), Game._TotalPlacedText.text);
             s.Run("click ButtonClick_Bet");
             Assert.True(s.Expect("popup: " + Static_FixedVariable.Message_TicketPostSucceded));
@@ -89,16 +100,20 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// A hundred and four commands for the chips: the game's clock keeps to the server's.
+        /// </summary>
         [Fact]
         public void ABallGameShowsTheResultInTheBall()
         {
-            using (var s = Start((int)GameType.CrownAnchor))
+            using (var s = Start((int)GameType.Card52))
             {
-                PlayWinningRound(s, 6, 20, ticket =>
+                PlayWinningRound(s, 52, 20, ticket =>
                 {
-                    Assert.Equal(ticket.Draw.Result, Game._BallSphere.ResultText.text);
+                    var picture = (Image)typeof(BallSphere).GetField("CenterImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Game._BallSphere);
+                    Assert.Equal("ResultImages" + Static_ResultList.ResultList_52.IndexOf(ticket.Draw.Result), picture.sprite.name);
                     Assert.False(Game._BallSphere.RotateBall);
-                });
+                }, true);
             }
         }
 

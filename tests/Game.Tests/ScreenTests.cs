@@ -171,8 +171,8 @@ namespace Game.Tests
                 Assert.Contains("popup: " + Static_FixedVariable.Message_PasswordNotMatch, s.Run("click " + script + ".ChangePassword"));
                 s.Run("type " + script + ".txtNewPassword abc", "type " + script + ".txtNewPasswordRe abc");
                 Assert.Contains("popup: " + Static_FixedVariable.Message_PasswordMinRequire, s.Run("click " + script + ".ChangePassword"));
-                s.Run("type " + script + ".txtOldPassword nope", "type " + script + ".txtNewPassword abcdef", "type " + script + ".txtNewPasswordRe abcdef", "click " + script + ".ChangePassword");
-                Assert.True(s.Expect("popup: Old password not matched"));
+                // The server's answer shows and hides within the wait, which still reports it.
+                Assert.Contains("popup: Old password not matched", s.Run("type " + script + ".txtOldPassword nope", "type " + script + ".txtNewPassword abcdef", "type " + script + ".txtNewPasswordRe abcdef", "click " + script + ".ChangePassword", "wait 4"));
                 s.Run("type " + script + ".txtOldPassword pass123", "click " + script + ".ChangePassword");
                 Assert.True(s.Until(() => s.State.Seed.Retailers[0].Password == "abcdef"));
             }

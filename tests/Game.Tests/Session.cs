@@ -64,8 +64,8 @@ namespace Game.Tests
         public void Open(string scene)
         {
             SceneManager.LoadScene(scene);
-            StandInPlayer.RunFrame(0.02f);
-            StandInPlayer.RunFrame(0.02f);
+            StandInPlayer.RunFrame();
+            StandInPlayer.RunFrame();
         }
 
         /// <summary>
@@ -107,8 +107,7 @@ namespace Game.Tests
                 {
                     return false;
                 }
-                StandInPlayer.RunSeconds(0.05f);
-                Terminal.Report();
+                Terminal.Wait(0.05f);
             }
             return true;
         }

@@ -1,6 +1,7 @@
 // Stand-in only, not a Unity name: plays the Unity player's part. The example and the tests
-// drive frames through it (one frame with a given delta time, or frames for some seconds of real
-// time), press keys for the next frame, set the data folder and read the quit flag.
+// drive frames through it (one frame with the real time since the previous one, one with a given
+// delta time, or frames for some seconds of real time), press keys for the next frame, set the
+// data folder and read the quit flag.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -26,6 +27,8 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
 
         internal static int frameCount;
+        private static readonly Stopwatch wallClock = Stopwatch.StartNew();
+        private static double lastFrame;
 
         /// <summary>
         /// The folder behind Application.persistentDataPath.
@@ -48,22 +51,26 @@ namespace UnityEngine
         public static void RunSeconds(float seconds)
         {
             var clock = Stopwatch.StartNew();
-            double last = 0;
             do
             {
                 Thread.Sleep(10);
-                double now = clock.Elapsed.TotalSeconds;
-                RunFrame((float)(now - last));
-                last = now;
+                RunFrame();
             }
-            while (last < seconds && !QuitRequested);
+            while (clock.Elapsed.TotalSeconds < seconds && !QuitRequested);
         }
 
         /// <summary>
+        /// One frame whose delta time is the real time since the previous frame, as in Unity.
+        /// </summary>
+        public static void RunFrame() => RunFrame((float)(wallClock.Elapsed.TotalSeconds - lastFrame));
+
+        /// <summary>
         /// Start, Update, coroutines, invokes, end-of-frame coroutines, then a requested scene load.
+        /// A given delta time holds or moves the game's clock apart from real time.
         /// </summary>
         public static void RunFrame(float deltaTime)
         {
+            lastFrame = wallClock.Elapsed.TotalSeconds;
             frameCount++;
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
@@ -158,6 +165,7 @@ namespace UnityEngine
             invokes.Clear();
             pressed.Clear();
             QuitRequested = false;
+            lastFrame = wallClock.Elapsed.TotalSeconds;
             SceneManager.Reset();
         }
     }
