@@ -108,6 +108,7 @@ namespace Example
                 new TMPro.TMP_Dropdown.OptionData("Bluetooth"), new TMPro.TMP_Dropdown.OptionData("USB")
             };
             Field<TMPro.TMP_Dropdown>(settings, "dropdownMode").onValueChanged.AddListener(settings.ModeChange);
+            Script<BluetoothToggle>();
             ErrorCloses();
         }
 

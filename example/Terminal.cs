@@ -162,8 +162,9 @@ namespace Example
         {
             string script = target.Substring(0, target.LastIndexOf('.'));
             string name = target.Substring(target.LastIndexOf('.') + 1);
-            var owner = Scripts(script).FirstOrDefault();
-            var field = owner?.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            var owner = Scripts(script).FirstOrDefault(s => s.GetType().GetField(name, flags) != null);
+            var field = owner?.GetType().GetField(name, flags);
             switch (field?.GetValue(owner))
             {
                 case InputField input:
@@ -196,6 +197,10 @@ namespace Example
             foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
             {
                 output.WriteLine("  " + text.name + ": " + text.text.Replace(Environment.NewLine, " / "));
+            }
+            foreach (var toggle in UnityEngine.Object.FindObjectsOfType<ToggleButton>())
+            {
+                output.WriteLine("  " + toggle.name + ": " + (toggle.IsOn ? "on" : "off"));
             }
         }
 

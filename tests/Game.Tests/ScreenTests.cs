@@ -157,6 +157,20 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void TheBluetoothSwitchOpensBluetoothAndShowsItsStateOnReturn()
+        {
+            using (var s = new Session())
+            {
+                s.LoginToLobby();
+                s.Run("click SettingsButtonClick", "toggle BluetoothToggle.ToggleControl on", "click BluetoothToggle.OnPointerUp", "click CloseSettings", "click SettingsButtonClick");
+                Assert.Equal(Static_FixedVariable.SceneName_Settings, Session.Scene);
+                Assert.True(Session.Find<BluetoothToggle>().GetComponent<ToggleButton>().IsOn);
+                s.Run("toggle BluetoothToggle.ToggleControl off", "click BluetoothToggle.OnPointerUp");
+                Assert.False(AndroidWrapper.MonoSingleton<AndroidWrapper.BluetoothWrapper>.Instance.getBlueToothState());
+            }
+        }
+
         [Theory]
         [InlineData(Static_FixedVariable_Scene.Settings, "GameSett")]
         [InlineData(Static_FixedVariable_Scene.Password, "PasswordChangeScript")]

@@ -25,6 +25,14 @@ namespace Game.Tests
             Static_RuntimeVariable.SelectedGameType = GameType.Spin_to_Win;
             Static_RuntimeVariable.Common_Request.GameTypeID = (int)GameType.Spin_to_Win;
             GameServer.Ticket win, lose, open;
+            // The open draw stays open to the end of the test.
+            s.Until(() =>
+            {
+                lock (s.State)
+                {
+                    return (s.State.CurrentDraw(GameType.Spin_to_Win).DrawTime - DateTime.Now).TotalSeconds > 20;
+                }
+            }, 15);
             lock (s.State)
             {
                 var current = s.State.CurrentDraw(GameType.Spin_to_Win);

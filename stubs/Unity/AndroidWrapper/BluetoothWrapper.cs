@@ -1,5 +1,5 @@
-// Stand-in for the bought Android Bluetooth wrapper: Bluetooth on the device is a switch state;
-// opening or closing it calls the handlers given to Init.
+// Stand-in for the bought Android Bluetooth wrapper: Bluetooth on the device is a switch state,
+// kept for the life of the program; opening or closing it calls the handlers given to Init.
 using System;
 using UnityEngine;
 
@@ -16,6 +16,7 @@ namespace AndroidWrapper
                 if (instance == null)
                 {
                     instance = FindObjectOfType<T>() ?? new GameObject(typeof(T).Name).AddComponent<T>();
+                    DontDestroyOnLoad(instance.gameObject);
                 }
                 return instance;
             }
