@@ -202,6 +202,10 @@ namespace Example
             {
                 output.WriteLine("  " + toggle.name + ": " + (toggle.IsOn ? "on" : "off"));
             }
+            foreach (var dropdown in UnityEngine.Object.FindObjectsOfType<TMP_Dropdown>())
+            {
+                output.WriteLine("  " + dropdown.name + ": " + string.Join(" | ", dropdown.options.Select((o, i) => (i == dropdown.value ? "*" : "") + o.text)));
+            }
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Static;
@@ -134,26 +135,29 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void SettingsKeepThePrinterModeAndDriveItsPlugin()
+        /// <summary>
+        /// Bluetooth (0) lists the paired printer by name and keeps its address; USB (1) lists it
+        /// by name and number, which is what it keeps and connects with.
+        /// </summary>
+        [Theory]
+        [InlineData(0, "TP80", "00:11:22:33:44:55", "Bluetooth connected")]
+        [InlineData(1, "TP80#1", "TP80#1", "00:11:22:33:44:55 printer connected.")]
+        public void SettingsSaveTheFoundPrinterWhichTheNextScreenConnectsAndTestPrints(int mode, string listed, string address, string connected)
         {
             using (var s = new Session())
             {
+                AndroidJavaObject.Printers.Add(new KeyValuePair<string, string>("TP80", "00:11:22:33:44:55"));
                 s.LoginToLobby();
-                s.Run("click SettingsButtonClick", "click SearchPrinterList");
-                Assert.Contains(AndroidJavaObject.Calls, c => c.Method == "getPairedDevice");
+                TMPro.TMP_Dropdown Dropdown(string name) => (TMPro.TMP_Dropdown)typeof(GameSett).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Session.Find<GameSett>());
+                s.Run("click SettingsButtonClick", "choose GameSett.dropdownMode " + mode, "click SearchPrinterList");
+                Assert.Equal(new[] { listed }, Dropdown("printerDropdown").options.Select(o => o.text));
+                s.Run("click SavePrinter");
+                Assert.Equal(address, ZPlayerPrefs.GetString(Static_FixedVariable.key_PrinterAddress));
+                Assert.Equal(listed, ZPlayerPrefs.GetString(Static_FixedVariable.key_PrinterName));
 
-                s.Run("choose GameSett.dropdownMode 1");
-                Assert.Equal(Static_PrinterVariable.PrinterCommunicationMode.USB, Static_PrinterVariable.CommunicationMode);
-                s.Run("click SearchPrinterList");
-                Assert.Contains(AndroidJavaObject.Calls, c => c.Method == "GetListDevice");
-                Assert.Contains("popup: USB not prepared.", s.Run("click TestPrintCheck"));
-
-                s.Run("open " + Static_FixedVariable.SceneName_Settings);
-                var mode = (TMPro.TMP_Dropdown)typeof(GameSett).GetField("dropdownMode", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Session.Find<GameSett>());
-                Assert.Equal(1, mode.value);
-                s.Run("choose GameSett.dropdownMode 0");
-                Assert.Equal(Static_PrinterVariable.PrinterCommunicationMode.Bluetooth, Static_PrinterVariable.CommunicationMode);
+                Assert.Contains("popup: " + connected, s.Run("click CloseSettings", "click SettingsButtonClick"));
+                Assert.Equal(mode, Dropdown("dropdownMode").value);
+                Assert.Contains("printed: " + Static_BrandVariable.BrandName, s.Run("click TestPrintCheck"));
             }
         }
 

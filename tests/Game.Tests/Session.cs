@@ -53,6 +53,10 @@ namespace Game.Tests
             Static_RuntimeVariable.EraseModeEnabled = false;
             Static_RuntimeVariable.FirstStartup_Loading = true;
             AndroidJavaObject.Calls.Clear();
+            AndroidJavaObject.Printers.Clear();
+            Static_PrinterVariable.CommunicationMode = Static_PrinterVariable.PrinterCommunicationMode.Bluetooth;
+            Static_PrinterVariable.IsConnected = false;
+            Static_PrinterVariable.HasError = false;
             if (!installed)
             {
                 SceneBuilder.Install();

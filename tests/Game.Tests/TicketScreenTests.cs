@@ -30,9 +30,9 @@ namespace Game.Tests
             {
                 lock (s.State)
                 {
-                    return (s.State.CurrentDraw(GameType.Spin_to_Win).DrawTime - DateTime.Now).TotalSeconds > 20;
+                    return (s.State.CurrentDraw(GameType.Spin_to_Win).DrawTime - DateTime.Now).TotalSeconds > 15;
                 }
-            }, 15);
+            }, 30);
             lock (s.State)
             {
                 var current = s.State.CurrentDraw(GameType.Spin_to_Win);

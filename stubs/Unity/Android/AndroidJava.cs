@@ -1,11 +1,12 @@
 // Stand-in for the Unity engine's Android bridge (the receipt and Bluetooth printer plugins):
-// every call is recorded with its class, method and arguments in AndroidJavaObject.Calls, and
-// returns the type's default.
+// every call is recorded with its class, method and arguments in AndroidJavaObject.Calls; the
+// printer plugins answer as a device with the printers of PrinterPlugins.cs attached, any other
+// call returns the type's default. A proxy is called back by its method's name, as Java does.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public partial class AndroidJavaObject
     {
         public class RecordedCall
         {
@@ -32,21 +33,17 @@ namespace UnityEngine
             }
         }
 
-        public void Call(string methodName, params object[] args) => Record(methodName, args);
+        public void Call(string methodName, params object[] args) => Call<object>(methodName, args);
 
         public T Call<T>(string methodName, params object[] args)
         {
             Record(methodName, args);
-            return default(T);
+            return Answer(methodName, args ?? new object[1]) is T answer ? answer : default(T);
         }
 
-        public void CallStatic(string methodName, params object[] args) => Record(methodName, args);
+        public void CallStatic(string methodName, params object[] args) => Call<object>(methodName, args);
 
-        public T CallStatic<T>(string methodName, params object[] args)
-        {
-            Record(methodName, args);
-            return default(T);
-        }
+        public T CallStatic<T>(string methodName, params object[] args) => Call<T>(methodName, args);
 
         public T GetStatic<T>(string fieldName)
         {
@@ -69,6 +66,13 @@ namespace UnityEngine
         public AndroidJavaProxy(string javaInterface)
         {
             this.javaInterface = javaInterface;
+        }
+
+        public virtual AndroidJavaObject Invoke(string methodName, object[] args)
+        {
+            GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(this, args);
+            return null;
         }
     }
 }
