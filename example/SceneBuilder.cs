@@ -174,7 +174,7 @@ namespace Example
             return null;
         }
 
-        private static T Field<T>(object owner, string name) where T : class =>
+        public static T Field<T>(object owner, string name) where T : class =>
             (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
 
         private static void SetField(object owner, string name, object value) =>

@@ -81,16 +81,7 @@ namespace Example
         /// <summary>
         /// Runs frames in real time for the given seconds, reporting what shows as it comes.
         /// </summary>
-        public void Wait(float seconds)
-        {
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            do
-            {
-                StandInPlayer.RunSeconds(0.02f);
-                Report();
-            }
-            while (clock.Elapsed.TotalSeconds < seconds && !StandInPlayer.QuitRequested);
-        }
+        public void Wait(float seconds) => StandInPlayer.RunSeconds(seconds, Report);
 
         /// <summary>
         /// Scripts by type or object name, the active ones first: a scene's button may also call a

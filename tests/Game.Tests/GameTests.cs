@@ -110,7 +110,7 @@ namespace Game.Tests
             {
                 PlayWinningRound(s, 52, 20, ticket =>
                 {
-                    var picture = (Image)typeof(BallSphere).GetField("CenterImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Game._BallSphere);
+                    var picture = Example.SceneBuilder.Field<Image>(Game._BallSphere, "CenterImage");
                     Assert.Equal("ResultImages" + Static_ResultList.ResultList_52.IndexOf(ticket.Draw.Result), picture.sprite.name);
                     Assert.False(Game._BallSphere.RotateBall);
                 }, true);
@@ -125,7 +125,7 @@ namespace Game.Tests
                 PlayWinningRound(s, 12, 40, ticket =>
                 {
                     var race = Resources.FindObjectsOfTypeAll<HorseRace>().Single();
-                    Assert.Equal(ticket.Draw.Result, ((Text)typeof(HorseRace).GetField("WinHorseCode", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(race)).text);
+                    Assert.Equal(ticket.Draw.Result, Example.SceneBuilder.Field<Text>(race, "WinHorseCode").text);
                 });
             }
         }
@@ -138,7 +138,7 @@ namespace Game.Tests
                 PlayWinningRound(s, 104, 40, ticket =>
                 {
                     var window = Resources.FindObjectsOfTypeAll<AndarBaharResult>().Single();
-                    var center = (Image)typeof(AndarBaharResult).GetField("Card_Center", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(window);
+                    var center = Example.SceneBuilder.Field<Image>(window, "Card_Center");
                     Assert.True(center.gameObject.activeSelf);
                 });
             }

@@ -121,7 +121,7 @@ namespace Game.Tests
                 s.LoginToLobby();
                 s.Run("click SettingsButtonClick");
                 var settings = Session.Find<GameSett>();
-                bool Flag(string name) => ((ToggleButton)typeof(GameSett).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(settings)).IsOn;
+                bool Flag(string name) => Example.SceneBuilder.Field<ToggleButton>(settings, name).IsOn;
                 Assert.True(Flag("CheckPrintTicket") && Flag("CheckAutoClaim") && Flag("checkAutoBet"));
                 Assert.False(Flag("checkAutoBetLocal"));
 
@@ -148,7 +148,7 @@ namespace Game.Tests
             {
                 AndroidJavaObject.Printers.Add(new KeyValuePair<string, string>("TP80", "00:11:22:33:44:55"));
                 s.LoginToLobby();
-                TMPro.TMP_Dropdown Dropdown(string name) => (TMPro.TMP_Dropdown)typeof(GameSett).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Session.Find<GameSett>());
+                TMPro.TMP_Dropdown Dropdown(string name) => Example.SceneBuilder.Field<TMPro.TMP_Dropdown>(Session.Find<GameSett>(), name);
                 s.Run("click SettingsButtonClick", "choose GameSett.dropdownMode " + mode, "click SearchPrinterList");
                 Assert.Equal(new[] { listed }, Dropdown("printerDropdown").options.Select(o => o.text));
                 s.Run("click SavePrinter");

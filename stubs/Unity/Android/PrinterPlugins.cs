@@ -4,7 +4,6 @@
 // is connected; what a print call sends is appended to prints.txt, a line per line of text.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 
 namespace UnityEngine
@@ -80,8 +79,7 @@ namespace UnityEngine
                 case "printQRCode":
                     if (connected)
                     {
-                        Directory.CreateDirectory(Application.persistentDataPath);
-                        File.AppendAllLines(WinPrinting.WinPrint.PrintFile, Convert.ToString(args[0]).Replace("\r", "").Split('\n'));
+                        WinPrinting.WinPrint.Append(Convert.ToString(args[0]).Replace("\r", "").Split('\n'));
                     }
                     break;
             }

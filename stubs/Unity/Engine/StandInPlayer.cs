@@ -46,15 +46,17 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) => pressed.Add(key);
 
         /// <summary>
-        /// Runs frames with the real time between them until the given real seconds have passed.
+        /// Runs frames with the real time between them until the given real seconds have passed,
+        /// calling afterFrame after each.
         /// </summary>
-        public static void RunSeconds(float seconds)
+        public static void RunSeconds(float seconds, Action afterFrame = null)
         {
             var clock = Stopwatch.StartNew();
             do
             {
                 Thread.Sleep(10);
                 RunFrame();
+                afterFrame?.Invoke();
             }
             while (clock.Elapsed.TotalSeconds < seconds && !QuitRequested);
         }

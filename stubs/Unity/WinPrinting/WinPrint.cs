@@ -18,9 +18,17 @@ namespace WinPrinting
     {
         public static string PrintFile => Path.Combine(Application.persistentDataPath, "prints.txt");
 
-        private static void Slip(string kind, params object[] values)
+        /// <summary>
+        /// Appends lines to the printed paper, which the Android printer plugins share.
+        /// </summary>
+        internal static void Append(IEnumerable<string> lines)
         {
             Directory.CreateDirectory(Application.persistentDataPath);
+            File.AppendAllLines(PrintFile, lines);
+        }
+
+        private static void Slip(string kind, params object[] values)
+        {
             var lines = new List<string> { "==== " + kind };
             foreach (var v in values)
             {
@@ -33,7 +41,7 @@ namespace WinPrinting
                     lines.Add(v is DateTime d ? d.ToString("dd-MM-yyyy hh:mm tt") : Convert.ToString(v));
                 }
             }
-            File.AppendAllLines(PrintFile, lines);
+            Append(lines);
         }
 
         public void PrintTicket(string brandName, string terminalName, int gameID, string drawName, DateTime drawTime, DateTime ticketTime,
