@@ -125,13 +125,13 @@ public class GameSett : MonoBehaviour
 		{
 			text2 = ZPlayerPrefs.GetString(Static_FixedVariable.key_PrinterName);
 		}
-		// With a saved address the dropdown shows only that one printer, keyed by its saved name;
+		// With a saved address the dropdown shows only that one printer, keyed by its saved address;
 		// SavePrinter then finds it through _printerNameList. With none, the dropdown is emptied
 		// and SavePrinter returns early.
 		if (!string.IsNullOrEmpty(text))
 		{
 			this._printerNameList = new Dictionary<string, string>();
-			this._printerNameList.Add(text2, text);
+			this._printerNameList.Add(text, text2);
 			this.printerDropdown.options = new List<TMP_Dropdown.OptionData>
 			{
 				new TMP_Dropdown.OptionData

@@ -157,6 +157,9 @@ namespace Game.Tests
 
                 Assert.Contains("popup: " + connected, s.Run("click CloseSettings", "click SettingsButtonClick"));
                 Assert.Equal(mode, Dropdown("dropdownMode").value);
+                // Saving the printer that the reopened screen shows keeps it.
+                Assert.DoesNotContain("Exception", s.Run("click SavePrinter"));
+                Assert.Contains("popup: " + connected, s.Run("click CloseSettings", "click SettingsButtonClick"));
                 Assert.Contains("printed: " + Static_BrandVariable.BrandName, s.Run("click TestPrintCheck"));
             }
         }

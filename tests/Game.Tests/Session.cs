@@ -63,6 +63,18 @@ namespace Game.Tests
                 installed = true;
             }
             Terminal = new Terminal(output);
+            Application.logMessageReceived += Log;
+        }
+
+        /// <summary>
+        /// Puts logged exceptions in the output, where the example's console shows them too.
+        /// </summary>
+        private void Log(string message, string stackTrace, LogType type)
+        {
+            if (type == LogType.Exception)
+            {
+                output.WriteLine("Exception: " + message);
+            }
         }
 
         public void Open(string scene)
@@ -131,6 +143,7 @@ namespace Game.Tests
 
         public void Dispose()
         {
+            Application.logMessageReceived -= Log;
             StandInPlayer.Reset();
             Server.StopAsync().GetAwaiter().GetResult();
             if (Directory.Exists(StandInPlayer.DataPath))
