@@ -43,7 +43,7 @@ public class ClaimWindow : MonoBehaviour
 
     /// <summary>
     /// The field is reset and focused on open so a scanner's keystrokes land there; the camera
-    /// starts only on open and when not already running.
+    /// starts only on open and when not already running, and stops on close.
     /// </summary>
     public void ToggleWindow(bool IsActive)
     {
@@ -60,6 +60,10 @@ public class ClaimWindow : MonoBehaviour
         {
             this.e_qrController.Reset();
             this.e_qrController.StartWork();
+        }
+        else if (!IsActive && this.e_qrController != null)
+        {
+            this.e_qrController.StopWork();
         }
     }
 

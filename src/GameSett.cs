@@ -367,9 +367,12 @@ public class GameSett : MonoBehaviour
 
 	private IEnumerator ChangePasswordApi(Common_Request Common_Request, string OldPassword, string NewPassword)
 	{
-		byte[] bytes = new UTF8Encoding().GetBytes(JsonConvert.SerializeObject(Common_Request));
-		// Passwords are escaped so characters like '&' or '/' cannot break the URL.
-		string serviceUrl = string.Format(Static_ServiceVariable.ServiceURL_RetailerPasswordChange, Uri.EscapeDataString(OldPassword), Uri.EscapeDataString(NewPassword));
+		// The passwords travel in the body beside the request's fields, not in the URL.
+		Newtonsoft.Json.Linq.JObject body = Newtonsoft.Json.Linq.JObject.FromObject(Common_Request);
+		body["OldPassword"] = OldPassword;
+		body["NewPassword"] = NewPassword;
+		byte[] bytes = new UTF8Encoding().GetBytes(body.ToString(Formatting.None));
+		string serviceUrl = Static_ServiceVariable.ServiceURL_RetailerPasswordChange;
 		using (UnityWebRequest www = UnityWebRequest.Get(serviceUrl))
 		{
 			www.timeout = Static_ServiceVariable.ServiceRequestTimeout;

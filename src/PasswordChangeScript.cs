@@ -79,9 +79,13 @@ public class PasswordChangeScript : MonoBehaviour
 
     IEnumerator ChangePasswordApi(Common_Request Common_Request, string OldPassword, string NewPassword)
     {
-        var jsonBytes = new System.Text.UTF8Encoding().GetBytes(JsonConvert.SerializeObject(Common_Request));
+        // The passwords travel in the body beside the request's fields, not in the URL.
+        var body = Newtonsoft.Json.Linq.JObject.FromObject(Common_Request);
+        body["OldPassword"] = OldPassword;
+        body["NewPassword"] = NewPassword;
+        var jsonBytes = new System.Text.UTF8Encoding().GetBytes(body.ToString(Formatting.None));
 
-        var url = string.Format(Static_ServiceVariable.ServiceURL_RetailerPasswordChange, System.Uri.EscapeDataString(OldPassword), System.Uri.EscapeDataString(NewPassword));
+        var url = Static_ServiceVariable.ServiceURL_RetailerPasswordChange;
 
         using (UnityWebRequest www = UnityWebRequest.Get(url))
         {

@@ -202,8 +202,8 @@ public class RetailerReport : MonoBehaviour
         // successful fetch, not from the total labels.
         List<Models.RetailerSaleReport_Response.RetailerSaleReport> _data = grid.Data.ToList();
 
-        // Nothing is printed when the grid has no rows.
-        if (_data == null || _data.Count < 1)
+        // Nothing is printed when the grid has no rows or the scene has no print handler.
+        if (_data == null || _data.Count < 1 || printController == null)
         {
             return;
         }

@@ -202,9 +202,9 @@ public class TicketDetails : MonoBehaviour
                 RetailerTicketList_Response resultData = JsonConvert.DeserializeObject<RetailerTicketList_Response>(www.downloadHandler.text);
                 if (resultData.Status)
                 {
-                    // An empty list does not rebind, so rows from an earlier load stay on the
+                    // An empty list rebinds too, so no row from an earlier load stays on the
                     // grid. Rows are shown newest first by TicketID.
-                    if (resultData.datalist.Count > 0)
+                    if (resultData.datalist != null)
                     {
                         // BIND TO GRID
                         _TicketGrid.BindDataToGrid(resultData.datalist.OrderByDescending(x => x.TicketID).ToList());
@@ -266,8 +266,11 @@ public class TicketDetails : MonoBehaviour
 
                         _PopupMessageBox.ShowPopup(resultData.Message, ErrorSeverity.Success);
 
-                        printController.PrintClaim(resultData.DrawName, TicketID, resultData.GameID, Convert.ToDateTime(resultData.DrawTime), resultData.PlayAmt, resultData.ClaimAmt, 
-                            Convert.ToDateTime(resultData.ClaimTime));
+                        if (printController != null)
+                        {
+                            printController.PrintClaim(resultData.DrawName, TicketID, resultData.GameID, Convert.ToDateTime(resultData.DrawTime), resultData.PlayAmt, resultData.ClaimAmt, 
+                                Convert.ToDateTime(resultData.ClaimTime));
+                        }
                     }
                     else
                     {
@@ -321,12 +324,15 @@ public class TicketDetails : MonoBehaviour
             {
                 TicketClaim_Response resultData = JsonConvert.DeserializeObject<TicketClaim_Response>(www.downloadHandler.text);
                 {
-                    // Only a null body is rejected. Whatever Status says, a parsed reply updates
-                    // the balance and shows its message as a success.
-                    if (resultData !=null)
+                    // A refused claim shows its message as a warning and keeps the balance.
+                    if (resultData != null && resultData.Status)
                     {
                         Static_RuntimeVariable.Retailer_Data.Balance = resultData.Balance;
                         _PopupMessageBox.ShowPopup(resultData.Message, ErrorSeverity.Success);
+                    }
+                    else if (resultData != null)
+                    {
+                        _PopupMessageBox.ShowPopup(resultData.Message, ErrorSeverity.Warning);
                     }
                 }
             }
@@ -379,7 +385,10 @@ public class TicketDetails : MonoBehaviour
                     {
                         Static_RuntimeVariable.Retailer_Data.Balance = resultData.Balance;
                         // The cancel receipt is printed before the success popup appears.
-                        printController.PrintCancel(resultData.DrawName, TicketID, resultData.GameID, Convert.ToDateTime(resultData.DrawTime), resultData.PlayAmt, Convert.ToDateTime(resultData.CancelTime));
+                        if (printController != null)
+                        {
+                            printController.PrintCancel(resultData.DrawName, TicketID, resultData.GameID, Convert.ToDateTime(resultData.DrawTime), resultData.PlayAmt, Convert.ToDateTime(resultData.CancelTime));
+                        }
 
                         _PopupMessageBox.ShowPopup(Static_FixedVariable.Message_CancelSuccedded, ErrorSeverity.Success);
                     }

@@ -65,8 +65,8 @@ public class TicketGridAdapter : GridAdapter<GridParams, TicketViewsHolder>
         // The coin icon shows only for tickets with a positive win.
         newOrRecycled.WinCoin.gameObject.SetActive(model.WinPoint > 0);
 
-        // Runs on every rebind of a recycled cell and never removes earlier listeners, so one
-        // click can run several handlers, the last added writing last.
+        // Runs on every rebind of a recycled cell, so the earlier row's listener is removed first.
+        newOrRecycled.RowClick.onClick.RemoveAllListeners();
         newOrRecycled.RowClick.onClick.AddListener(() =>
         {
             GameScript.SelectedTicketID = model.TicketID;

@@ -7,7 +7,7 @@ public class Utility
     /// </summary>
     public static bool CheckIsUrlFormat(string strValue)
     {
-        return Utility.CheckIsFormat(@"(http://)?([\w-]+\.)+[\w-]+(/[\w- ./?%&=]*)?", strValue);
+        return Utility.CheckIsFormat(@"^(http://)?([\w-]+\.)+[\w-]+(/[\w- ./?%&=]*)?$", strValue);
     }
 
     /// <summary>

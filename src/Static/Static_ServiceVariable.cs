@@ -32,7 +32,7 @@ namespace Static
 
         public static string ServiceURL_RetailerSettUpdate => ServiceURL + "api/Retailer/SettingsUpdate/{0}/{1}/{2}/{3}/{4}";
 
-        public static string ServiceURL_RetailerPasswordChange => ServiceURL + "api/Retailer/PasswordChange?old={0}&new={1}";
+        public static string ServiceURL_RetailerPasswordChange => ServiceURL + "api/Retailer/PasswordChange";
 
         public static string ServiceURL_TestPrintStatusUpdate => ServiceURL + "api/Retailer/TestPrint";
 

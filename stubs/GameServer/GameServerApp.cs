@@ -49,14 +49,26 @@ namespace GameServer
         private static DateTime Day(string date) => DateTime.ParseExact(date, "yyyy-MM-dd", CultureInfo.InvariantCulture);
 
         /// <summary>
-        /// Maps a GET that carries the Common_Request: the handler gets the retailer of its auth
-        /// token, or the call is refused.
+        /// The password change's body: the Common_Request with the old and new password.
         /// </summary>
-        private static void Session(WebApplication app, ServerState state, string pattern, Func<HttpContext, Common_Request, Retailer, IResult> handler)
+        private class PasswordChange_Request : Common_Request
+        {
+            public string OldPassword { get; set; }
+            public string NewPassword { get; set; }
+        }
+
+        private static void Session(WebApplication app, ServerState state, string pattern, Func<HttpContext, Common_Request, Retailer, IResult> handler) =>
+            Session<Common_Request>(app, state, pattern, handler);
+
+        /// <summary>
+        /// Maps a GET that carries the Common_Request (or T, which extends it): the handler gets
+        /// the retailer of its auth token, or the call is refused.
+        /// </summary>
+        private static void Session<T>(WebApplication app, ServerState state, string pattern, Func<HttpContext, T, Retailer, IResult> handler) where T : Common_Request
         {
             app.MapGet(pattern, async (HttpContext context) =>
             {
-                var request = await Body<Common_Request>(context.Request);
+                var request = await Body<T>(context.Request);
                 lock (state)
                 {
                     if (request.AuthToken == null || !state.Tokens.TryGetValue(request.AuthToken, out var retailer))
@@ -137,13 +149,13 @@ namespace GameServer
                 return Json(new ResponseBase { Status = true, Message = Static_FixedVariable.Message_Saved });
             });
 
-            Session(app, state, "/api/Retailer/PasswordChange", (c, q, r) =>
+            Session<PasswordChange_Request>(app, state, "/api/Retailer/PasswordChange", (c, q, r) =>
             {
-                if (c.Request.Query["old"] != r.Password)
+                if (q.OldPassword != r.Password)
                 {
                     return Json(new ResponseBase { Status = false, Message = "Old password not matched" });
                 }
-                r.Password = c.Request.Query["new"];
+                r.Password = q.NewPassword;
                 return Json(new ResponseBase { Status = true, Message = "Password changed" });
             });
 

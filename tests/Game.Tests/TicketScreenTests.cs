@@ -123,6 +123,13 @@ namespace Game.Tests
                 s.Run("click ButtonClick_AllClaimTicket");
                 Assert.True(s.Expect("popup: 1 tickets claimed"));
                 Assert.Equal(s.State.Seed.Retailers[0].Balance, Static_RuntimeVariable.Retailer_Data.Balance);
+                s.Run("click ButtonClick_AllClaimTicket");
+                Assert.True(s.Expect("popup: 0 tickets claimed"));
+                Assert.Equal(Assets.scripts.Utility.ErrorSeverity.Warning, Session.Find<popupScript>().Severity);
+
+                // No winner is left unclaimed, so the unclaimed tab empties the list.
+                s.Run("click TabController.ButtonMouseClick 1");
+                Assert.True(s.Until(() => Session.Find<TicketGridAdapter>().transform.childCount == 0));
             }
         }
 

@@ -13,6 +13,11 @@ namespace Assets.scripts.Utility
             Application.logMessageReceived += HandleException;
             DontDestroyOnLoad(gameObject);
         }
+
+        void OnDestroy()
+        {
+            Application.logMessageReceived -= HandleException;
+        }
         /// <summary>
         /// Receives all log messages, not only exceptions, and currently does nothing with them.
         /// </summary>
