@@ -80,7 +80,7 @@ public class AdvanceController : MonoBehaviour
         }
         else
         {
-            Static_RuntimeVariable.AdvanceDrawData.ToList().RemoveAll(x =>
+            Static_RuntimeVariable.AdvanceDrawData.RemoveAll(x =>
                 x.DrawTime < Static_RuntimeVariable.Draw_Data.DrawTime);
         }
 

@@ -305,8 +305,7 @@ public class BallSphere : MonoBehaviour
             return null;
         }
 
-        // Game types that are not listed, and results not found, both end up at index 0, because
-        // IndexOf returns -1 for a miss and that throws on the array.
+        // Game types that are not listed, and results not found, both end up at index 0.
         int _index = 0;
         switch (Static_RuntimeVariable.SelectedGameType)
         {
@@ -344,6 +343,10 @@ public class BallSphere : MonoBehaviour
                 break;
             default:
                 break;
+        }
+        if (_index < 0)
+        {
+            _index = 0;
         }
         if (ResultImages != null)
         {

@@ -19,9 +19,10 @@ public class HorseFinishCapture : MonoBehaviour
 
     private void OnEnable()
     {
-        // A new texture is made on each enable. Its 400x225 size must match the read region in
-        // CaptureImage.
-        screenCapture = new Texture2D(400, 225, TextureFormat.RGB24, false);
+        // The texture is made on the first enable and reused. Its 400x225 size must match the
+        // read region in CaptureImage.
+        if (screenCapture == null)
+            screenCapture = new Texture2D(400, 225, TextureFormat.RGB24, false);
         previewWindow.gameObject.SetActive(false);
 
         boxCollider2D = GetComponent<BoxCollider2D>();
@@ -46,7 +47,7 @@ public class HorseFinishCapture : MonoBehaviour
         // The collider stays off for 2 seconds, so horses still on the line from the last race do
         // not trigger a capture.
         IsFinished = false;
-        previewWindow.sprite = null;
+        previewImage.sprite = null;
         previewWindow.gameObject.SetActive(false);
         if(boxCollider2D != null)
             boxCollider2D.enabled = false;

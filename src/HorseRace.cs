@@ -200,6 +200,9 @@ public class HorseRace : MonoBehaviour
         {
             _IsSpin = false;
             EventCompleteListener.Event_OnNoResultFoundError();
+            CancelInvoke("ScoreUpdate");
+            StartCoroutine(HideWindow());
+            yield break;
         }
         else
         {

@@ -117,7 +117,7 @@ public class OldResultCard : MonoBehaviour
                         if (jackpotImage != null) { jackpotImage.sprite = jackpotSprites[8]; }
                         break;
                     default:
-                        if (jackpotImage != null) { jackpotImage.enabled = false;  }
+                        if (jackpotImage != null) { jackpotImage.gameObject.SetActive(false);  }
                         break;
                 }
             }

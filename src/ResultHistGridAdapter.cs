@@ -53,13 +53,12 @@ public class ResultHistGridAdapter : GridAdapter<GridParams, ResultHistViewsHold
             newOrRecycled.Multiply.text = model.Multiply.ToString();
         }
 
-        // The Multiply text set just above is always overwritten here, so ShowJackpot has no
-        // visible effect; "N" is shown as "1X".
-        if (model.Multiply == "N")
+        // With ShowJackpot the multiplier shows after a dash; "N" is shown as "1X".
+        if (Retailer_Data.ShowJackpot && model.Multiply == "N")
         {
             newOrRecycled.Multiply.text = "-  " + "1X";
         }
-        else
+        else if (Retailer_Data.ShowJackpot)
         {
             newOrRecycled.Multiply.text = "-  " + model.Multiply.ToString();
         }

@@ -43,6 +43,8 @@ public class RoulettePreview : MonoBehaviour
 
     public void PreviewResult(string result,string multiply, DateTime drawTime)
     {
+        // Set here too: Start has not run while the object has never been active.
+        ThisObject = gameObject;
         if (!ThisObject.activeInHierarchy)
         {
             ThisObject.SetActive(true);
@@ -228,6 +230,7 @@ public class RoulettePreview : MonoBehaviour
     }
     public void HidePreview()
     {
+        ThisObject = gameObject;
         if (ThisObject.activeInHierarchy)
         {
             ThisObject.SetActive(false);

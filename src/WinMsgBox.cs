@@ -29,6 +29,7 @@ public class WinMsgBox : MonoBehaviour
 
         }
 
+        StopAllCoroutines();
         StartCoroutine(DisableAfterShow());
 
     }

@@ -155,6 +155,17 @@ namespace Game.Tests
                 Tap(s, other + "/1");
                 Tap(s, result + "/1");
                 Assert.Equal("10", Game._TotalPlacedText.text);
+                // A spin the server refuses leaves the game open for the next one.
+                lock (s.State)
+                {
+                    s.State.Seed.Retailers[0].Balance = 5;
+                }
+                s.Run("click ButtonClick_ManualSpin");
+                Assert.True(s.Expect("popup: " + Static_FixedVariable.Message_TicketPostError + Static_FixedVariable.Message_LowBalance));
+                lock (s.State)
+                {
+                    s.State.Seed.Retailers[0].Balance = 10000;
+                }
                 s.Run("click ButtonClick_ManualSpin");
                 Assert.True(s.Until(() => Game.txtWinPoint.text != "", 20));
                 Assert.Equal(result, Static_RuntimeVariable.Result_Data.Result);
@@ -195,7 +206,9 @@ namespace Game.Tests
                 s.Run("click 17/1.OnPointerDown", "wait 0.7", "click 17/1.OnPointerUp");
                 Assert.Equal(0, Cell("17/1").Quantity);
 
-                Tap(s, "17/1");
+                // A release over no object is a click too.
+                Cell("17/1").OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null));
+                Cell("17/1").OnPointerUp(new UnityEngine.EventSystems.PointerEventData(null));
                 s.Run("click ButtonClick_Double");
                 Assert.Equal("100", Game._TotalPlacedText.text);
                 s.Run("click ButtonClick_Clear", "click ButtonClick_Random 5_1");
@@ -255,7 +268,10 @@ namespace Game.Tests
             using (var s = Start((int)GameType.Spin_to_Win))
             {
                 OpenDraw(s);
-                s.Run("click ButtonClick_Advance");
+                // Draws kept from an earlier visit have all passed: they are pruned, and the
+                // panel opened again fetches the coming draws.
+                Static_RuntimeVariable.AdvanceDrawData.Add(new Models.DrawTimeList_Response.DrawTimeList { GameTypeID = (int)GameType.Spin_to_Win, DrawTime = DateTime.Now.AddHours(-1) });
+                s.Run("click ButtonClick_Advance", "click ButtonClick_Advance", "click ButtonClick_Advance");
                 Assert.True(s.Until(() => Session.Find<AdvanceDrawDataAdapter>()?.transform.childCount > 3));
                 s.Run("click AdvanceController.SetSelection 3", "click ConfirmAdvanceSelection");
                 Tap(s, "4/1");

@@ -146,6 +146,14 @@ namespace Game.Tests
 
                 s.Run("type ResultHistory._SelectedDate " + DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"), "click LoadResult");
                 Assert.True(s.Until(() => Session.Find<ResultHistGridAdapter>().transform.childCount == 0));
+
+                // A retailer without the jackpot display sees no multiplier.
+                s.LoginToLobby("R1002", "pass456");
+                Static_RuntimeVariable.Common_Request.GameTypeID = (int)GameType.Spin_to_Win;
+                s.Open(Static_FixedVariable.SceneName_TicketDetails);
+                s.Run("click TabController.ButtonMouseClick 0");
+                Assert.True(s.Until(() => Session.Find<ResultHistGridAdapter>()?.transform.childCount >= 5));
+                Assert.All(Column(Session.Find<ResultHistGridAdapter>(), "Multiply"), multiply => Assert.Equal("", multiply));
             }
         }
 

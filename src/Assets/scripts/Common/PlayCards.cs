@@ -258,7 +258,8 @@ namespace Assets.scripts.Common
         public void OnPointerUp(PointerEventData eventData)
         {
             CancelInvoke("OnLongPress");
-            if (PopupMultiplyObject != null && eventData.pointerEnter == PopupMultiplyObject || eventData.pointerEnter.transform.parent.gameObject == PopupMultiplyObject)
+            // A release over no object, or over one without a parent, is not over the popup.
+            if (PopupMultiplyObject != null && (eventData.pointerEnter == PopupMultiplyObject || eventData.pointerEnter?.transform.parent?.gameObject == PopupMultiplyObject))
             {
                 return;
             }
@@ -445,9 +446,9 @@ namespace Assets.scripts.Common
             // does not reset it.
             if (PopupMultiply > 0 && PopupMultiplyObject != null && !PopupMultiplyObject.activeInHierarchy)
             {
-                PopupMultiplyObject.GetComponentsInChildren<Text>()[0].text = "Total Play";
-                PopupMultiplyObject.GetComponentsInChildren<Text>()[1].text = Quantity.ToString();
-                PopupMultiplyObject.GetComponentsInChildren<Text>()[1].text = (Quantity * PopupMultiply).ToString();
+                PopupMultiplyObject.GetComponentsInChildren<Text>(true)[0].text = "Total Play";
+                PopupMultiplyObject.GetComponentsInChildren<Text>(true)[1].text = Quantity.ToString();
+                PopupMultiplyObject.GetComponentsInChildren<Text>(true)[2].text = (Quantity * PopupMultiply).ToString();
                 PopupMultiplyObject.SetActive(true);
             }
         }

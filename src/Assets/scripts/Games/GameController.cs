@@ -791,6 +791,13 @@ namespace Assets.scripts.Games
                         }
                         else
                         {
+                            // A spin already started ends on the empty result and reloads the draw;
+                            // LCard starts none, so its input is unlocked here.
+                            Static_RuntimeVariable.Result_Data_clear();
+                            if (Static_RuntimeVariable.SelectedGameType == GameType.LCard)
+                            {
+                                Static_RuntimeVariable.LockUserInput = false;
+                            }
                             _PopupMessageBox.ShowPopup(Static_FixedVariable.Message_TicketPostError + spinResult.Message, Utility.ErrorSeverity.Danger);
                         }
                     }

@@ -270,7 +270,7 @@ namespace Assets.scripts.Timer
                             // updates, about once a second.
                             if (_frameTimer > 1.0f)
                             {
-                                CircularProgress.fillAmount = (_TimeLeftFalse - 1f) / _CountdownStartedFrom;
+                                CircularProgress.fillAmount = (1) - (_TimeLeftFalse - 1f) / _CountdownStartedFrom;
                             }
                         }
 
