@@ -9,46 +9,38 @@ public class SingletonMonoPlugins<T> : MonoBehaviour where T : MonoBehaviour
     {
         get
         {
-            if (SingletonMonoPlugins<T>.instance == null)
+            if (instance == null)
             {
-                SingletonMonoPlugins<T>.instance = (T)((object)UnityEngine.Object.FindObjectOfType(typeof(T)));
+                instance = (T)FindObjectOfType(typeof(T));
 
-                bool flag = SingletonMonoPlugins<T>.instance == null;
-                if (flag)
+                if (instance == null)
                 {
-                    Debug.LogError((object)(typeof(T)?.ToString() + "is nothing"));
+                    Debug.LogError(typeof(T) + "is nothing");
                 }
             }
-            return SingletonMonoPlugins<T>.instance;
+            return instance;
         }
         set
         {
-            SingletonMonoPlugins<T>.instance = value;
+            instance = value;
         }
     }
 
     protected virtual void Awake()
     {
-        this.CheckInstance();
+        CheckInstance();
     }
 
     protected bool CheckInstance()
     {
 
-        bool flag = this == SingletonMonoPlugins<T>.Instance;
-        bool result;
-        if (flag)
+        if (this == Instance)
         {
 
-            result = true;
-        }
-        else
-        {
-
-            UnityEngine.Object.Destroy(this);
-            result = false;
+            return true;
         }
 
-        return result;
+        Destroy(this);
+        return false;
     }
 }

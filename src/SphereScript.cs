@@ -7,6 +7,6 @@ public class SphereScript : MonoBehaviour
 {
 	private void Update()
 	{
-		base.transform.Rotate(0f, 1f, 0f);
+		transform.Rotate(0f, 1f, 0f);
 	}
 }
