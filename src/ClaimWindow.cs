@@ -47,23 +47,23 @@ public class ClaimWindow : MonoBehaviour
     /// </summary>
     public void ToggleWindow(bool IsActive)
     {
-        base.gameObject.SetActive(IsActive);
-        if (base.gameObject.activeInHierarchy)
+        gameObject.SetActive(IsActive);
+        if (gameObject.activeInHierarchy)
         {
-            this._BarcodeField.text = string.Empty;
-            this._BarcodeField.Select();
-            this._BarcodeField.ActivateInputField();
+            _BarcodeField.text = string.Empty;
+            _BarcodeField.Select();
+            _BarcodeField.ActivateInputField();
         }
         // Looked up on every toggle; the claim and cancel coroutines use it without a null check.
-        this.gameController = UnityEngine.Object.FindObjectOfType<GameController>();
-        if (IsActive && this.e_qrController != null && !this.e_qrController.e_DeviceController.isPlaying)
+        gameController = FindObjectOfType<GameController>();
+        if (IsActive && e_qrController != null && !e_qrController.e_DeviceController.isPlaying)
         {
-            this.e_qrController.Reset();
-            this.e_qrController.StartWork();
+            e_qrController.Reset();
+            e_qrController.StartWork();
         }
-        else if (!IsActive && this.e_qrController != null)
+        else if (!IsActive && e_qrController != null)
         {
-            this.e_qrController.StopWork();
+            e_qrController.StopWork();
         }
     }
 
@@ -71,20 +71,20 @@ public class ClaimWindow : MonoBehaviour
     {
         if (Input.anyKeyDown)
         {
-            this.KeyboardFunction();
+            KeyboardFunction();
         }
     }
 
     private void KeyboardFunction()
     {
-        if (!base.gameObject.activeInHierarchy)
+        if (!gameObject.activeInHierarchy)
         {
             return;
         }
         // Close is handled before the input-lock check, so the window can always be closed.
         if (Input.GetKeyDown(Static_Keyboard.Key_Close))
         {
-            this.ToggleWindow(false);
+            ToggleWindow(false);
         }
         if (Static_RuntimeVariable.LockUserInput)
         {
@@ -93,15 +93,15 @@ public class ClaimWindow : MonoBehaviour
         if (Input.GetKeyDown(Static_Keyboard.Key_Barcode))
         {
             // Reached only while active, so this key only closes the window.
-            this.ToggleWindow(!base.gameObject.activeInHierarchy);
+            ToggleWindow(!gameObject.activeInHierarchy);
         }
         if (Input.GetKeyDown(Static_Keyboard.Key_Claim))
         {
-            this.ClaimProcess();
+            ClaimProcess();
         }
         if (Input.GetKeyDown(Static_Keyboard.Key_CancelTicket))
         {
-            this.CancelProcess();
+            CancelProcess();
         }
     }
 
@@ -111,16 +111,15 @@ public class ClaimWindow : MonoBehaviour
         {
             return;
         }
-        int num = 0;
         // Non-numeric, empty or out-of-int-range text parses to 0 and is rejected, so ticket 0 can
         // never be claimed.
-        int.TryParse(this._BarcodeField.text.Trim(), out num);
-        if (num == 0)
+        int.TryParse(_BarcodeField.text.Trim(), out int ticketID);
+        if (ticketID == 0)
         {
-            this._PopupMessageBox.ShowPopup(Static_FixedVariable.Message_InputBarcode, ErrorSeverity.Warning);
+            _PopupMessageBox.ShowPopup(Static_FixedVariable.Message_InputBarcode, ErrorSeverity.Warning);
             return;
         }
-        base.StartCoroutine(this.ClaimTicket(num));
+        StartCoroutine(ClaimTicket(ticketID));
     }
 
     public void CancelProcess()
@@ -129,14 +128,13 @@ public class ClaimWindow : MonoBehaviour
         {
             return;
         }
-        int num = 0;
-        int.TryParse(this._BarcodeField.text.Trim(), out num);
-        if (num == 0)
+        int.TryParse(_BarcodeField.text.Trim(), out int ticketID);
+        if (ticketID == 0)
         {
-            this._PopupMessageBox.ShowPopup(Static_FixedVariable.Message_InputBarcode, ErrorSeverity.Warning);
+            _PopupMessageBox.ShowPopup(Static_FixedVariable.Message_InputBarcode, ErrorSeverity.Warning);
             return;
         }
-        base.StartCoroutine(this.CancelTicket(num));
+        StartCoroutine(CancelTicket(ticketID));
     }
 
     private IEnumerator ClaimTicket(int TicketID)
@@ -159,36 +157,30 @@ public class ClaimWindow : MonoBehaviour
                     Static_RuntimeVariable.Retailer_Data.Balance = returnedResult.Balance;
                     // Balance is first stored from the response, then the bar redraws; 0 is passed
                     // as the argument.
-                    this.gameController._HealthBar.RefreshBalance(0);
-                    this._PopupMessageBox.ShowPopup(returnedResult.Message, ErrorSeverity.Success);
-                    if (this.gameController.printController !=null)
+                    gameController._HealthBar.RefreshBalance(0);
+                    _PopupMessageBox.ShowPopup(returnedResult.Message, ErrorSeverity.Success);
+                    if (gameController.printController !=null)
                     {
                         // DrawTime and ClaimTime arrive as strings and are parsed with the current
                         // culture; an unparsable value throws and stops the coroutine after the
                         // balance is already updated.
-                        this.gameController.printController.PrintClaim(returnedResult.DrawName, TicketID, returnedResult.GameID, Convert.ToDateTime(returnedResult.DrawTime), returnedResult.PlayAmt, returnedResult.ClaimAmt, Convert.ToDateTime(returnedResult.ClaimTime));
+                        gameController.printController.PrintClaim(returnedResult.DrawName, TicketID, returnedResult.GameID, Convert.ToDateTime(returnedResult.DrawTime), returnedResult.PlayAmt, returnedResult.ClaimAmt, Convert.ToDateTime(returnedResult.ClaimTime));
                     }
-                    returnedResult = null;
-                    serviceUrl = null;
-                    bytes = null;
                 }
                 else
                 {
-                    this._PopupMessageBox.ShowPopup(returnedResult.Message, ErrorSeverity.Warning);
-                    returnedResult = null;
-                    serviceUrl = null;
-                    bytes = null;
+                    _PopupMessageBox.ShowPopup(returnedResult.Message, ErrorSeverity.Warning);
                 }
             }
             else
             {
                 if (www.result == UnityWebRequest.Result.ConnectionError)
                 {
-                    this.gameController._ErrorDialog.ShowError(Static_FixedVariable.Error_Code_NetworkIssue, Static_Function.TruncateLongString(www.error, 100), ErrorSeverity.Danger, "Login", ErrorCategory.Ethernet, false);
+                    gameController._ErrorDialog.ShowError(Static_FixedVariable.Error_Code_NetworkIssue, Static_Function.TruncateLongString(www.error, 100), ErrorSeverity.Danger, "Login", ErrorCategory.Ethernet, false);
                 }
                 else
                 {
-                    this.gameController._ErrorDialog.ShowError(Static_FixedVariable.Message_TicketClaimError, Static_Function.TruncateLongString(www.error, 100), ErrorSeverity.Warning, "Reload", ErrorCategory.Warning, false);
+                    gameController._ErrorDialog.ShowError(Static_FixedVariable.Message_TicketClaimError, Static_Function.TruncateLongString(www.error, 100), ErrorSeverity.Warning, "Reload", ErrorCategory.Warning, false);
                 }
             }
         }
@@ -211,28 +203,25 @@ public class ClaimWindow : MonoBehaviour
                 if (returnedResult.Status)
                 {
                     Static_RuntimeVariable.Retailer_Data.Balance = returnedResult.Balance;
-                    this.gameController._HealthBar.RefreshBalance(0);
-                    if (this.gameController.printController != null)
+                    gameController._HealthBar.RefreshBalance(0);
+                    if (gameController.printController != null)
                     {
-                        this.gameController.printController.PrintCancel(returnedResult.DrawName, TicketID, returnedResult.GameID, Convert.ToDateTime(returnedResult.DrawTime), returnedResult.PlayAmt, Convert.ToDateTime(returnedResult.CancelTime));
+                        gameController.printController.PrintCancel(returnedResult.DrawName, TicketID, returnedResult.GameID, Convert.ToDateTime(returnedResult.DrawTime), returnedResult.PlayAmt, Convert.ToDateTime(returnedResult.CancelTime));
                     }
-                    this._PopupMessageBox.ShowPopup(Static_FixedVariable.Message_CancelSuccedded, ErrorSeverity.Success);
+                    _PopupMessageBox.ShowPopup(Static_FixedVariable.Message_CancelSuccedded, ErrorSeverity.Success);
                 }
                 else
                 {
                     // Any server refusal shows the fixed not-allowed message; the server's own
                     // Message is not shown here.
-                    this._PopupMessageBox.ShowPopup(Static_FixedVariable.Message_CancelNotAllowed, ErrorSeverity.Warning);
+                    _PopupMessageBox.ShowPopup(Static_FixedVariable.Message_CancelNotAllowed, ErrorSeverity.Warning);
                 }
-                returnedResult = null;
-                serviceUrl = null;
-                bytes = null;
             }
             else
             {
                 // Unlike claim, network and server errors both show only a popup, not the error
                 // dialog.
-                this._PopupMessageBox.ShowPopup(Static_FixedVariable.Message_TicketCancelError, ErrorSeverity.Danger);
+                _PopupMessageBox.ShowPopup(Static_FixedVariable.Message_TicketCancelError, ErrorSeverity.Danger);
             }
         }
     }
@@ -243,28 +232,28 @@ public class ClaimWindow : MonoBehaviour
     /// </summary>
     public void StarStopCaptureBarcode()
     {
-        if (this.e_qrController == null)
+        if (e_qrController == null)
         {
             return;
         }
-        this._BarcodeField.text = string.Empty;
-        if (this.e_qrController.e_DeviceController.isPlaying)
+        _BarcodeField.text = string.Empty;
+        if (e_qrController.e_DeviceController.isPlaying)
         {
-            this.e_qrController.StopWork();
-            if (this.scanLineObj != null)
+            e_qrController.StopWork();
+            if (scanLineObj != null)
             {
-                this.scanLineObj.SetActive(false);
+                scanLineObj.SetActive(false);
             }
-            this.StartStopBtn.GetComponentInChildren<Text>().text = "start capture";
+            StartStopBtn.GetComponentInChildren<Text>().text = "start capture";
             return;
         }
-        this.e_qrController.Reset();
-        this.e_qrController.StartWork();
-        if (this.scanLineObj != null)
+        e_qrController.Reset();
+        e_qrController.StartWork();
+        if (scanLineObj != null)
         {
-            this.scanLineObj.SetActive(true);
+            scanLineObj.SetActive(true);
         }
-        this.StartStopBtn.GetComponentInChildren<Text>().text = "stop capture";
+        StartStopBtn.GetComponentInChildren<Text>().text = "stop capture";
     }
 
     /// <summary>
@@ -273,15 +262,15 @@ public class ClaimWindow : MonoBehaviour
     /// </summary>
     public void CameraCaptureFinished(string dataText)
     {
-        this._BarcodeField.text =  dataText;
-        if (this.scanLineObj != null)
+        _BarcodeField.text =  dataText;
+        if (scanLineObj != null)
         {
-            this.scanLineObj.SetActive(false);
+            scanLineObj.SetActive(false);
         }
-        if (this.e_qrController != null)
+        if (e_qrController != null)
         {
-            this.e_qrController.StopWork();
+            e_qrController.StopWork();
         }
-        this.StartStopBtn.GetComponentInChildren<Text>().text = "start capture";
+        StartStopBtn.GetComponentInChildren<Text>().text = "start capture";
     }
 }
