@@ -75,30 +75,30 @@ public class GameSett : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		this.printController = UnityEngine.Object.FindObjectOfType<Assets.scripts.Print.PrintHandler>();
-		if (this.printController != null)
+		printController = FindObjectOfType<Assets.scripts.Print.PrintHandler>();
+		if (printController != null)
 		{
-			this.printController.popupMsg = this._PopupMessageBox;
-			this.printController.ConnectPrinter();
+			printController.popupMsg = _PopupMessageBox;
+			printController.ConnectPrinter();
 		}
-		if (this.CheckPrintTicket != null)
+		if (CheckPrintTicket != null)
 		{
-			this.RetrieveSettingsData();
+			RetrieveSettingsData();
 		}
-		if (this.txtOldPassword != null)
+		if (txtOldPassword != null)
 		{
-			this.ClearPasswordField();
+			ClearPasswordField();
 		}
 		// The stored mode is "0" or "2" (see ModeChange), used here directly as the dropdown
 		// index; a value beyond the option count or non-numeric text would not map cleanly.
 		if (ZPlayerPrefs.HasKey(Static_FixedVariable.key_PrinterMode))
 		{
-			string s = ZPlayerPrefs.GetString(Static_FixedVariable.key_PrinterMode);
-			this.dropdownMode.SetValueWithoutNotify(Convert.ToInt32(s));
+			string printerMode = ZPlayerPrefs.GetString(Static_FixedVariable.key_PrinterMode);
+			dropdownMode.SetValueWithoutNotify(Convert.ToInt32(printerMode));
 		}
 		else
 		{
-			this.dropdownMode.SetValueWithoutNotify(0);
+			dropdownMode.SetValueWithoutNotify(0);
 		}
 		
 	}
@@ -107,42 +107,40 @@ public class GameSett : MonoBehaviour
 	{
 		// checkAutoBet mirrors ShowAllDraw, while checkAutoBetLocal mirrors AutoBet; the two are
 		// sent on different paths in SaveSettingsToDB.
-		this.checkAutoBet.IsOn = Static_RuntimeVariable.Retailer_Data.ShowAllDraw;
-		this.CheckPrintTicket.IsOn = Static_RuntimeVariable.Retailer_Data.IsPrintTicket;
-		this.CheckPrintCancel.IsOn = Static_RuntimeVariable.Retailer_Data.IsPrintCancel;
-		this.CheckPrintClaim.IsOn = Static_RuntimeVariable.Retailer_Data.IsPrintClaim;
-		this.CheckAutoClaim.IsOn = Static_RuntimeVariable.Retailer_Data.AutoClaim;
-		this.checkAutoBetLocal.IsOn = Static_RuntimeVariable.Retailer_Data.AutoBet;
-		// The projected list is discarded, so this line changes nothing.
-		this.printerDropdown.options.Select((TMP_Dropdown.OptionData option) => option.text).ToList<string>();
-		string text = string.Empty;
+		checkAutoBet.IsOn = Static_RuntimeVariable.Retailer_Data.ShowAllDraw;
+		CheckPrintTicket.IsOn = Static_RuntimeVariable.Retailer_Data.IsPrintTicket;
+		CheckPrintCancel.IsOn = Static_RuntimeVariable.Retailer_Data.IsPrintCancel;
+		CheckPrintClaim.IsOn = Static_RuntimeVariable.Retailer_Data.IsPrintClaim;
+		CheckAutoClaim.IsOn = Static_RuntimeVariable.Retailer_Data.AutoClaim;
+		checkAutoBetLocal.IsOn = Static_RuntimeVariable.Retailer_Data.AutoBet;
+		string printerAddress = string.Empty;
 		if (ZPlayerPrefs.HasKey(Static_FixedVariable.key_PrinterAddress))
 		{
-			text = ZPlayerPrefs.GetString(Static_FixedVariable.key_PrinterAddress);
+			printerAddress = ZPlayerPrefs.GetString(Static_FixedVariable.key_PrinterAddress);
 		}
-		string text2 = string.Empty;
+		string printerName = string.Empty;
 		if (ZPlayerPrefs.HasKey(Static_FixedVariable.key_PrinterName))
 		{
-			text2 = ZPlayerPrefs.GetString(Static_FixedVariable.key_PrinterName);
+			printerName = ZPlayerPrefs.GetString(Static_FixedVariable.key_PrinterName);
 		}
 		// With a saved address the dropdown shows only that one printer, keyed by its saved address;
 		// SavePrinter then finds it through _printerNameList. With none, the dropdown is emptied
 		// and SavePrinter returns early.
-		if (!string.IsNullOrEmpty(text))
+		if (!string.IsNullOrEmpty(printerAddress))
 		{
-			this._printerNameList = new Dictionary<string, string>();
-			this._printerNameList.Add(text, text2);
-			this.printerDropdown.options = new List<TMP_Dropdown.OptionData>
+			_printerNameList = new Dictionary<string, string>();
+			_printerNameList.Add(printerAddress, printerName);
+			printerDropdown.options = new List<TMP_Dropdown.OptionData>
 			{
 				new TMP_Dropdown.OptionData
 				{
-					text = text2
+					text = printerName
 				}
 			};
-			this.printerDropdown.value = 0;
+			printerDropdown.value = 0;
 			return;
 		}
-		this.printerDropdown.options = new List<TMP_Dropdown.OptionData>();
+		printerDropdown.options = new List<TMP_Dropdown.OptionData>();
 	}
 
 
@@ -171,7 +169,7 @@ public class GameSett : MonoBehaviour
 	{
 		if (Static_RuntimeVariable.SettingsFromLobby)
 		{
-			this.CloseSettings();
+			CloseSettings();
 			return;
 		}
 		// Opened from a game rather than the lobby, so return to that game's scene by its type id.
@@ -184,31 +182,31 @@ public class GameSett : MonoBehaviour
 	/// </summary>
 	public void SearchPrinterList()
 	{
-		if (this.printController == null)
+		if (printController == null)
 		{
 			return;
         }
         if (Static_PrinterVariable.CommunicationMode == Static_PrinterVariable.PrinterCommunicationMode.Bluetooth)
 		{
-			this._printerNameList = this.printController.PrinterList();
-			if (this._printerNameList == null || this._printerNameList.Count < 1)
+			_printerNameList = printController.PrinterList();
+			if (_printerNameList == null || _printerNameList.Count < 1)
 			{
 				return;
 			}
 			List<TMP_Dropdown.OptionData> list = new List<TMP_Dropdown.OptionData>();
 			// Options show the dictionary values, so SavePrinter must match on Value to recover
 			// the key.
-			foreach (KeyValuePair<string, string> keyValuePair in this._printerNameList)
+			foreach (KeyValuePair<string, string> keyValuePair in _printerNameList)
 			{
 				list.Add(new TMP_Dropdown.OptionData
 				{
 					text = keyValuePair.Value
 				});
 			}
-			this.printerDropdown.options = list;
+			printerDropdown.options = list;
 			return;
 		}
-		this.printController.PrinterListCallback(new Action<Dictionary<string, string>>(this.PrinterListCallbackVoid));
+		printController.PrinterListCallback(PrinterListCallbackVoid);
 	}
 
 	/// <summary>
@@ -217,38 +215,38 @@ public class GameSett : MonoBehaviour
 	/// </summary>
 	private void PrinterListCallbackVoid(Dictionary<string, string> returnList)
 	{
-		this._printerNameList = returnList;
-		if (this._printerNameList == null || this._printerNameList.Count < 1)
+		_printerNameList = returnList;
+		if (_printerNameList == null || _printerNameList.Count < 1)
 		{
 			return;
 		}
 		List<TMP_Dropdown.OptionData> list = new List<TMP_Dropdown.OptionData>();
-		foreach (KeyValuePair<string, string> keyValuePair in this._printerNameList)
+		foreach (KeyValuePair<string, string> keyValuePair in _printerNameList)
 		{
 			list.Add(new TMP_Dropdown.OptionData
 			{
 				text = keyValuePair.Value
 			});
 		}
-		this.printerDropdown.options = list;
+		printerDropdown.options = list;
 
 	}
 
 	public void SavePrinter()
 	{
-		if (this.printerDropdown.options == null || this.printerDropdown.options.Count < 1)
+		if (printerDropdown.options == null || printerDropdown.options.Count < 1)
 		{
 			return;
 		}
-		List<string> listAvailableStrings = (from option in this.printerDropdown.options
-											 select option.text).ToList<string>();
+		List<string> listAvailableStrings = (from option in printerDropdown.options
+											 select option.text).ToList();
 		// Looks up the selected text among values; if no entry matches, FirstOrDefault yields a
 		// pair with null key and value, which is passed on as is. Duplicate names resolve to the
 		// first match.
-		KeyValuePair<string, string> keyValuePair = this._printerNameList.FirstOrDefault((KeyValuePair<string, string> x) => x.Value == listAvailableStrings[this.printerDropdown.value]);
-		if (this.printController != null)
+		KeyValuePair<string, string> keyValuePair = _printerNameList.FirstOrDefault(x => x.Value == listAvailableStrings[printerDropdown.value]);
+		if (printController != null)
 		{
-			this.printController.SavePrinterAddress(keyValuePair.Key, keyValuePair.Value);
+			printController.SavePrinterAddress(keyValuePair.Key, keyValuePair.Value);
 		}
 	}
 
@@ -257,40 +255,40 @@ public class GameSett : MonoBehaviour
 
 	private void ClearPasswordField()
 	{
-		this.txtOldPassword.text = "";
-		this.txtNewPassword.text = "";
-		this.txtNewPasswordRe.text = "";
+		txtOldPassword.text = "";
+		txtNewPassword.text = "";
+		txtNewPasswordRe.text = "";
 	}
 
 	public void SaveSettings()
 	{
 		// Reads the toggle states now; the runtime data is only updated once the server confirms.
-		base.StartCoroutine(this.SaveSettingsToDB(Static_RuntimeVariable.Common_Request, this.CheckPrintTicket.IsOn, this.CheckPrintCancel.IsOn, this.CheckPrintClaim.IsOn, this.CheckAutoClaim.IsOn, this.checkAutoBet.IsOn, this.checkAutoBetLocal.IsOn));
+		StartCoroutine(SaveSettingsToDB(Static_RuntimeVariable.Common_Request, CheckPrintTicket.IsOn, CheckPrintCancel.IsOn, CheckPrintClaim.IsOn, CheckAutoClaim.IsOn, checkAutoBet.IsOn, checkAutoBetLocal.IsOn));
 	}
 
 	public void ChangePassword()
 	{
-		string text = this.txtOldPassword.text.Trim();
-		string text2 = this.txtNewPassword.text.Trim();
-		string text3 = this.txtNewPasswordRe.text.Trim();
+		string OldPassword = txtOldPassword.text.Trim();
+		string NewPassword = txtNewPassword.text.Trim();
+		string NewPasswordRe = txtNewPasswordRe.text.Trim();
 		// All three fields are trimmed first, so whitespace-only input counts as blank. Checks run
 		// in order: blank, mismatch, then minimum length of 5 after trimming.
-		if (string.IsNullOrEmpty(text) || string.IsNullOrEmpty(text2) || string.IsNullOrEmpty(text3))
+		if (string.IsNullOrEmpty(OldPassword) || string.IsNullOrEmpty(NewPassword) || string.IsNullOrEmpty(NewPasswordRe))
 		{
-			this._PopupMessageBox.ShowPopup(Static_FixedVariable.Message_PasswordBlank, ErrorSeverity.Danger);
+			_PopupMessageBox.ShowPopup(Static_FixedVariable.Message_PasswordBlank, ErrorSeverity.Danger);
 			return;
 		}
-		if (text3 != text2)
+		if (NewPasswordRe != NewPassword)
 		{
-			this._PopupMessageBox.ShowPopup(Static_FixedVariable.Message_PasswordNotMatch, ErrorSeverity.Danger);
+			_PopupMessageBox.ShowPopup(Static_FixedVariable.Message_PasswordNotMatch, ErrorSeverity.Danger);
 			return;
 		}
-		if (text2.Length < 5)
+		if (NewPassword.Length < 5)
 		{
-			this._PopupMessageBox.ShowPopup(Static_FixedVariable.Message_PasswordMinRequire, ErrorSeverity.Danger);
+			_PopupMessageBox.ShowPopup(Static_FixedVariable.Message_PasswordMinRequire, ErrorSeverity.Danger);
 			return;
 		}
-		base.StartCoroutine(this.ChangePasswordApi(Static_RuntimeVariable.Common_Request, text, text2));
+		StartCoroutine(ChangePasswordApi(Static_RuntimeVariable.Common_Request, OldPassword, NewPassword));
 	}
 
 	public void CloseSettings()
@@ -302,9 +300,9 @@ public class GameSett : MonoBehaviour
 	public void TestPrintCheck()
 	{
 		
-		if (this.printController != null)
+		if (printController != null)
 		{
-			this.printController.TestPrint();
+			printController.TestPrint();
 		}
 	}
 
@@ -315,14 +313,7 @@ public class GameSett : MonoBehaviour
 		// placeholders of ServiceURL_RetailerSettUpdate.
 		Common_Request.ShowAllDraw = AutoBet;
 		byte[] bytes = new UTF8Encoding().GetBytes(JsonConvert.SerializeObject(Common_Request));
-		string serviceUrl = string.Format(Static_ServiceVariable.ServiceURL_RetailerSettUpdate, new object[]
-		{
-			IsPrintTicket,
-			IsPrintCancel,
-			IsPrintClaim,
-			AutoClaim,
-			AutoBetLocal
-		});
+		string serviceUrl = string.Format(Static_ServiceVariable.ServiceURL_RetailerSettUpdate, IsPrintTicket, IsPrintCancel, IsPrintClaim, AutoClaim, AutoBetLocal);
 		using (UnityWebRequest www = UnityWebRequest.Get(serviceUrl))
 		{
 			www.timeout = Static_ServiceVariable.ServiceRequestTimeout;
@@ -339,28 +330,27 @@ public class GameSett : MonoBehaviour
 				// user's choice while Retailer_Data keeps the old values.
 				if (responseBase.Status)
 				{
-					Static_RuntimeVariable.Retailer_Data.IsPrintTicket = this.CheckPrintTicket.IsOn;
-					Static_RuntimeVariable.Retailer_Data.IsPrintCancel = this.CheckPrintCancel.IsOn;
-					Static_RuntimeVariable.Retailer_Data.IsPrintClaim = this.CheckPrintClaim.IsOn;
-					Static_RuntimeVariable.Retailer_Data.AutoClaim = this.CheckAutoClaim.IsOn;
-					Static_RuntimeVariable.Retailer_Data.ShowAllDraw = this.checkAutoBet.IsOn;
-					Static_RuntimeVariable.Common_Request.ShowAllDraw = this.checkAutoBet.IsOn;
+					Static_RuntimeVariable.Retailer_Data.IsPrintTicket = CheckPrintTicket.IsOn;
+					Static_RuntimeVariable.Retailer_Data.IsPrintCancel = CheckPrintCancel.IsOn;
+					Static_RuntimeVariable.Retailer_Data.IsPrintClaim = CheckPrintClaim.IsOn;
+					Static_RuntimeVariable.Retailer_Data.AutoClaim = CheckAutoClaim.IsOn;
+					Static_RuntimeVariable.Retailer_Data.ShowAllDraw = checkAutoBet.IsOn;
+					Static_RuntimeVariable.Common_Request.ShowAllDraw = checkAutoBet.IsOn;
 					Static_RuntimeVariable.Retailer_Data.AutoBet = AutoBetLocal;
-					this._PopupMessageBox.ShowPopup(responseBase.Message, ErrorSeverity.Success);
+					_PopupMessageBox.ShowPopup(responseBase.Message, ErrorSeverity.Success);
 				}
 				else
 				{
-					this._PopupMessageBox.ShowPopup(responseBase.Message, ErrorSeverity.Warning);
+					_PopupMessageBox.ShowPopup(responseBase.Message, ErrorSeverity.Warning);
 				}
-				responseBase = null;
 			}
 			else if (www.isNetworkError)
 			{
-				this._ErrorDialog.ShowError(Static_FixedVariable.Error_Code_NetworkIssue, Static_Function.TruncateLongString(www.error, 100), ErrorSeverity.Danger, "Login", ErrorCategory.Ethernet, false);
+				_ErrorDialog.ShowError(Static_FixedVariable.Error_Code_NetworkIssue, Static_Function.TruncateLongString(www.error, 100), ErrorSeverity.Danger, "Login", ErrorCategory.Ethernet, false);
 			}
 			else
 			{
-				this._ErrorDialog.ShowError(Static_FixedVariable.Error_Code_InternalSystemError, Static_Function.TruncateLongString(www.error, 100), ErrorSeverity.Warning, "Reload", ErrorCategory.Warning, false);
+				_ErrorDialog.ShowError(Static_FixedVariable.Error_Code_InternalSystemError, Static_Function.TruncateLongString(www.error, 100), ErrorSeverity.Warning, "Reload", ErrorCategory.Warning, false);
 			}
 		}
 	}
@@ -387,22 +377,21 @@ public class GameSett : MonoBehaviour
 				// place.
 				if (responseBase.Status)
 				{
-					this.ClearPasswordField();
-					this._PopupMessageBox.ShowPopup(responseBase.Message, ErrorSeverity.Success);
+					ClearPasswordField();
+					_PopupMessageBox.ShowPopup(responseBase.Message, ErrorSeverity.Success);
 				}
 				else
 				{
-					this._PopupMessageBox.ShowPopup(responseBase.Message, ErrorSeverity.Warning);
+					_PopupMessageBox.ShowPopup(responseBase.Message, ErrorSeverity.Warning);
 				}
-				responseBase = null;
 			}
 			else if (www.isNetworkError)
 			{
-				this._ErrorDialog.ShowError(Static_FixedVariable.Error_Code_NetworkIssue, Static_Function.TruncateLongString(www.error, 100), ErrorSeverity.Danger, "Login", ErrorCategory.Ethernet, false);
+				_ErrorDialog.ShowError(Static_FixedVariable.Error_Code_NetworkIssue, Static_Function.TruncateLongString(www.error, 100), ErrorSeverity.Danger, "Login", ErrorCategory.Ethernet, false);
 			}
 			else
 			{
-				this._ErrorDialog.ShowError(Static_FixedVariable.Error_Code_InternalSystemError, Static_Function.TruncateLongString(www.error, 100), ErrorSeverity.Warning, "Reload", ErrorCategory.Warning, false);
+				_ErrorDialog.ShowError(Static_FixedVariable.Error_Code_InternalSystemError, Static_Function.TruncateLongString(www.error, 100), ErrorSeverity.Warning, "Reload", ErrorCategory.Warning, false);
 			}
 		}
 	}
@@ -411,7 +400,7 @@ public class GameSett : MonoBehaviour
 	{
 		if (Input.anyKeyDown)
 		{
-			this.KeyboardFunction();
+			KeyboardFunction();
 		}
 	}
 
@@ -424,7 +413,7 @@ public class GameSett : MonoBehaviour
 		}
 		if (Input.GetKeyDown(Static_Keyboard.Key_Close))
 		{
-			this.CloseSettings();
+			CloseSettings();
 		}
 	}
 }
