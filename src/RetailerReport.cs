@@ -118,8 +118,8 @@ public class RetailerReport : MonoBehaviour
                 _toDate = last_day_lastmonth;
                 break;
             case ReportDate.DateRange:
-                // The pickers are read before lines 118-119 write the dates back to them. Swapping
-                // this order would overwrite the user's range.
+                // The pickers are read before the lines after the switch write the dates back to
+                // them. Swapping this order would overwrite the user's range.
                 _fromDate = DateFrom.SelectedDate;
                 _toDate = DateTo.SelectedDate;
                 break;

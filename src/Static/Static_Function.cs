@@ -39,7 +39,7 @@ namespace Static
         /// </summary>
         public static Color RouletteColorByResult(string result, bool IsMini = false, bool ReverBlack = false)
         {
-            var blacklist = new[]
+            var redNumbers = new[]
             {
                "1",
                "3",
@@ -66,7 +66,7 @@ namespace Static
             {
                 BasePrizeColor = Color.green;
             }
-            else if (blacklist.Contains(result))
+            else if (redNumbers.Contains(result))
             {
                 BasePrizeColor = Color.red;
             }
