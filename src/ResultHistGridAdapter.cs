@@ -47,6 +47,7 @@ public class ResultHistGridAdapter : GridAdapter<GridParams, ResultHistViewsHold
         if(!Retailer_Data.ShowJackpot)
         {
             newOrRecycled.Multiply.text = string.Empty;
+            return;
         }
         else
         {
@@ -54,11 +55,11 @@ public class ResultHistGridAdapter : GridAdapter<GridParams, ResultHistViewsHold
         }
 
         // With ShowJackpot the multiplier shows after a dash; "N" is shown as "1X".
-        if (Retailer_Data.ShowJackpot && model.Multiply == "N")
+        if (model.Multiply == "N")
         {
             newOrRecycled.Multiply.text = "-  " + "1X";
         }
-        else if (Retailer_Data.ShowJackpot)
+        else
         {
             newOrRecycled.Multiply.text = "-  " + model.Multiply.ToString();
         }
